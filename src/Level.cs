@@ -614,6 +614,8 @@ public class Level : MonoBehaviour {
 			levelTitle = LanguageDictionary.GetTranslation ("Bank");
 			bankPassed = true;
 		}
+		levelGate = newModule.GetChild (0);
+		levelGate.GetChild (0).GetComponent <TextMesh> ().text = levelTitle;
 		if (levelCount == 30 && character.lifeCount > 1) {
 			Achievements.Unlock ("ACHIEVEMENT_ID_BERSERK", null, 100f);
 		}
