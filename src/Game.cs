@@ -99,10 +99,10 @@ public class Game : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The pause button. After game over it does nothing.
+	/// The pause button. It does nothing after game over or while the second chance is offered.
 	/// </summary>
 	public void PauseResume () {
-		if (isOver) {
+		if (isOver || isShowingSecondChance) {
 			return;
 		}
 

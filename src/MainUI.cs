@@ -750,6 +750,7 @@ public class MainUI : MonoBehaviour {
 
 	public void HideStats () {
 		Game.manager.bgMenus.SetActive(false);
+		currentPaper = 0;
 	}
 	#endregion
 

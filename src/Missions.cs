@@ -44,7 +44,7 @@ public class Missions : MonoBehaviour {
 
 	/// <summary>
 	/// Draws three different tasks with their goals and saves them, not done. Quests drawn once a
-	/// round has begun (the video after game over) count from the next round.
+	/// round is over (the video on the stats page) count from the next round.
 	/// </summary>
 	public void SortQuests () {
 		for (int i = 0; i < 3; i++) {
@@ -60,7 +60,7 @@ public class Missions : MonoBehaviour {
 			PlayerPrefs.SetInt("qg" + i, goals[i]);
 			PlayerPrefs.SetInt("qd" + i, 0);
 		}
-		sortedThisRound = Game.manager.hasStarted;
+		sortedThisRound = Game.manager.isOver;
 		Debug.Log("<color=cyan>New quests sorted</color>");
 	}
 
@@ -93,9 +93,9 @@ public class Missions : MonoBehaviour {
 		if (!onlyShow && !sortedThisRound) {
 			for (int i = 0; i < 3; i++) {
 				if (!done[i] && Progress(quests[i]) >= goals[i]) {
-					yield return new WaitForSeconds(0.5f);
 					done[i] = true;
 					PlayerPrefs.SetInt("qd" + i, 1);
+					yield return new WaitForSeconds(0.5f);
 					ShowProgress(i);
 					Debug.Log("<color=lime>Quest completed: " + QuestText(quests[i], goals[i]) + "</color>");
 				}

@@ -55,6 +55,7 @@ namespace StandIn
 			now = 0; frame = 0; Time.timeScale = 1f;
 			pendingLoad = null; activeScene = null; quitRequested = false; hold = 0; building = false;
 			errors.Clear();
+			PlugIns.Reset();
 		}
 
 		public static void LoadScene(int index)
@@ -220,7 +221,8 @@ namespace StandIn
 
 		static void Exception(Exception e, string where)
 		{
-			Error(e.GetType().Name + ": " + e.Message + " (in " + where + ")\n" + e.StackTrace);
+			string trace = string.Join("\n", Array.FindAll((e.StackTrace ?? "").Split('\n'), l => !l.Contains("System.Reflection") && !l.Contains("InvokeStub")));
+			Error(e.GetType().Name + ": " + e.Message + " (in " + where + ")\n" + trace.TrimEnd());
 		}
 
 		static void Error(string message) { errors.Add(message); Debug.LogError(message); }

@@ -123,6 +123,7 @@ namespace UnityEngine
 			d %= 360.0;
 			if (d < 0) d += 360.0;
 			if (d >= 360.0) d -= 360.0;
+			if (d == 0.0) d = 0.0; // no negative zero
 			return (float)d;
 		}
 
