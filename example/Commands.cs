@@ -9,7 +9,7 @@ using StandIn;
 public static class Commands
 {
 	// Frames stepped after each command so that its effect happens.
-	public static int settleFrames = 5;
+	public static int settleFrames = 10;
 
 	public static void Execute(string line)
 	{

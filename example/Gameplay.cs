@@ -2,7 +2,6 @@
 // hero, the camera and light, the canvas with its panels, buttons and windows. The level modules
 // and the pool's prefabs come from Modules.Build.
 using System;
-using System.Collections;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,10 +9,7 @@ using StandIn;
 
 public static class Gameplay
 {
-	// Clips src plays that Scenes.clips (the shared list) lacks.
-	static readonly string[] moreClips = { "enemyPistol", "bearTrap", "eagle" };
-
-	// A field the filler must leave empty (the game sets it later) points here while Fill runs.
+	// A field the filler must leave empty (the game sets it later) points here while it runs.
 	static GameObject unset;
 
 	public static void Build()
@@ -25,8 +21,6 @@ public static class Gameplay
 		Game game = Builder.Add<Game>(Builder.Make("Game"));
 		Stats stats = Builder.Add<Stats>(Builder.Make("Stats"));
 		Audio audio = Scenes.MakeAudio();
-		foreach (string clip in moreClips)
-			if (Array.IndexOf(Scenes.clips, clip) < 0) Builder.Add<AudioSource>(Builder.Make(clip, audio.transform));
 		Builder.Add<IAPmanager>(Builder.Make("IAPmanager"));
 		ObjectPool pool = Builder.Add<ObjectPool>(Builder.Make("ObjectPool"));
 		Weapons weapons = Builder.Add<Weapons>(Builder.Make("Weapons"));
@@ -37,6 +31,7 @@ public static class Gameplay
 		camGo.transform.position = new Vector3(0, 10, -5);
 		Camera cam = Builder.Add<Camera>(camGo);
 		Builder.Add<Animation>(camGo);
+		GradientBackground gradient = Builder.Add<GradientBackground>(camGo);
 		Light light = Builder.Add<Light>(Builder.Make("Directional Light"));
 		Transform fx = Builder.Make("Effects").transform;
 
@@ -76,6 +71,7 @@ public static class Gameplay
 		Level level = Builder.Add<Level>(Builder.Make("Level"));
 		level.mainCamera = cam;
 		level.mainLight = light;
+		level.cameraGradient = gradient;
 		level.backgroundColor = new Color[6];
 		level.topBackgroundColor = new Color[6];
 		level.bottomBackgroundColor = new Color[6];
@@ -252,15 +248,10 @@ public static class Gameplay
 		follow.target = hero.transform;
 		follow.add = camGo.transform.position;
 
-		// Character: the filler must leave the animator (found on the model) and the horse empty.
-		character.animator = unset.GetComponent<Animator>();
-		character.horse = unset;
-		Builder.Fill(character);
-		character.animator = null;
-		character.horse = null;
-
-		// Level: the fields the game sets itself stay empty.
-		Keep(level, () => Builder.Fill(level), "levelGate", "goldChest", "gift", "lastModule", "currentInterior", "lastPurchaseTrigger");
+		// The rest of their fields, except those the game sets itself: the hero's animator (found on
+		// the model) and horse, the level's gate, chest, gift, module, interior and purchase trigger.
+		Fill(character, "animator", "horse");
+		Fill(level, "levelGate", "goldChest", "gift", "lastModule", "currentInterior", "lastPurchaseTrigger");
 	}
 
 	// The game's windows (second chance, gold chest) and its background for the menus.
@@ -374,15 +365,15 @@ public static class Gameplay
 		}
 	}
 
-	// Runs fill with the named GameObject/Transform fields held empty.
-	static void Keep(Component c, Action fill, params string[] fields)
+	// Builder.Fill with the named fields left empty.
+	static void Fill(Component c, params string[] empty)
 	{
-		foreach (string name in fields)
+		foreach (string name in empty)
 		{
 			FieldInfo f = c.GetType().GetField(name);
-			f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)unset : unset.transform);
+			f.SetValue(c, f.FieldType == typeof(GameObject) ? unset : f.FieldType == typeof(Animator) ? unset.GetComponent<Animator>() : (object)unset.transform);
 		}
-		fill();
-		foreach (string name in fields) c.GetType().GetField(name).SetValue(c, null);
+		Builder.Fill(c);
+		foreach (string name in empty) c.GetType().GetField(name).SetValue(c, null);
 	}
 }

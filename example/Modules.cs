@@ -21,7 +21,7 @@
 //   'u' purchase trigger . (the module's next spec: "w T M" weapon, "u N" upgrade, "h N" horse)
 //   'Z' random demo character (buy on the tile below)   'z' demo character (strikes the tile
 //       to its right)   'q' gold chest   'g' bank gift (take it on the tile below)
-using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static class Modules
@@ -44,18 +44,20 @@ public static class Modules
 				"  ...  ",
 				"  ...  ",
 				"  .S.  "),
+			// The toilet step comes second: Level.tutorial is already false while the third step is
+			// built, and only in the tutorial does the toilet always seat a civilian and explain.
 			Module("tutorial02", "", "", null,
-				"   #E#   ",
-				"   ...   ",
-				"t.......t",
-				"   ...   ",
-				"   .S.   "),
-			Module("tutorial03", "c", "", null,
 				"  #E#  ",
 				"  ...  ",
 				"T....  ",
 				"  ...  ",
 				"  .S.  "),
+			Module("tutorial03", "c", "", null,
+				"   #E#   ",
+				"   ...   ",
+				"t.......t",
+				"   ...   ",
+				"   .S.   "),
 		};
 		level.bankModules = new[] {
 			Module("bank", "cd", "", null,
@@ -101,7 +103,7 @@ public static class Modules
 				" ......  #d#",
 				"22.C..C.....",
 				"22..p.....11",
-				" X...T....11",
+				" X..T.....11",
 				"  ...S...   "),
 		};
 		level.mineModules = new[] {
@@ -201,74 +203,56 @@ public static class Modules
 
 	static Transform Module(string name, string themesE, string themesF, string[] specs, params string[] rows)
 	{
-		GameObject module = Builder.Prefab(name);
-		Transform root = module.transform;
-		Transform gate = Builder.Make("gate", root).transform;
+		Transform root = Builder.Prefab(name).transform;
+		Vector3 entry = Find(rows, 'S');
+		Transform gate = At(Builder.Make("gate", root), Find(rows, 'E') - entry).transform;
 		Builder.Add<TextMesh>(Builder.Make("sign", gate));
 		Builder.Make("openGate", gate).SetActive(false);
 		Builder.Make("closedGate", gate);
-
-		int sr = -1, sc = -1;
-		for (int r = 0; r < rows.Length; r++)
-			if (rows[r].IndexOf('S') >= 0) { sr = r; sc = rows[r].IndexOf('S'); }
-
-		Door door = null;
+		Door door = rows.Any(row => row.Contains('d')) ? MakeDoor(root, Find(rows, 'd') - entry) : null;
 		Transform[] buildings = new Transform[2];
-		bool gatePlaced = false;
 		int spec = 0;
 		for (int r = 0; r < rows.Length; r++)
 		{
 			for (int c = 0; c < rows[r].Length; c++)
 			{
 				char ch = rows[r][c];
-				Vector3 pos = new Vector3(c - sc, 0, sr - r);
-				if (ch == 'd') door = MakeDoor(root, pos);
-			}
-		}
-		for (int r = 0; r < rows.Length; r++)
-		{
-			for (int c = 0; c < rows[r].Length; c++)
-			{
-				char ch = rows[r][c];
-				Vector3 pos = new Vector3(c - sc, 0, sr - r);
+				Vector3 pos = new Vector3(c, 0, -r) - entry;
 				if (ch == 'E' || ch == 'F')
 				{
 					TileStatus exit = MakeTile(root, pos).GetComponent<TileStatus>();
 					exit.lastTile = true;
 					Themes(exit, ch == 'E' ? themesE : themesF);
-					if (!gatePlaced) { gate.localPosition = pos; gatePlaced = true; }
-					continue;
 				}
-				if (ch == 'I' || ch == 'J')
+				else if (ch == 'I' || ch == 'J')
 				{
-					Transform interior = door.transform.GetChild(0), exterior = door.transform.GetChild(1);
+					Transform interior = door.transform.GetChild(0);
 					MakeTile(interior, pos);
 					if (ch == 'J') Enemy(Holder("banditInside", interior, pos), true);
-					Block("building", exterior, pos);
-					continue;
+					Block("building", door.transform.GetChild(1), pos);
 				}
-				if (ch == '1' || ch == '2')
+				else if (ch == '1' || ch == '2')
 				{
 					int b = ch - '1';
-					if (buildings[b] == null)
-					{
-						buildings[b] = Builder.Make("building" + ch, root).transform;
-						buildings[b].localPosition = pos;
-					}
+					if (buildings[b] == null) buildings[b] = At(Builder.Make("building" + ch, root), pos).transform;
 					Block("block", buildings[b], pos);
-					continue;
 				}
-				if (Walkable(ch)) MakeTile(root, pos);
-				string s = ch == 'u' ? specs[spec++] : null;
-				Prop(ch, root, pos, s);
+				else
+				{
+					if (Walkable(ch)) MakeTile(root, pos);
+					Prop(ch, root, pos, ch == 'u' ? specs[spec++] : null);
+				}
 			}
 		}
-		if (buildings[0] != null)
-		{
-			SwitchBuildings sw = Builder.Add<SwitchBuildings>(Builder.Make("switchBuildings", root));
-			sw.buildings = buildings;
-		}
+		if (buildings[0] != null) Builder.Add<SwitchBuildings>(Builder.Make("switchBuildings", root)).buildings = buildings;
 		return root;
+	}
+
+	// The first cell holding ch, as (column, 0, -row).
+	static Vector3 Find(string[] rows, char ch)
+	{
+		int r = System.Array.FindIndex(rows, row => row.IndexOf(ch) >= 0);
+		return new Vector3(rows[r].IndexOf(ch), 0, -r);
 	}
 
 	static bool Walkable(char ch)
@@ -320,77 +304,30 @@ public static class Modules
 			case 'K': Busy(Parts(Thing("cactus", "Cactus", root, pos), "cactus", "brokenCactus1", "brokenCactus2", "brokenCactus3")); break;
 			case 'R': Busy(Thing("rock", "Rock", root, pos)); break;
 			case 'V': Busy(Thing("safe", "HardProp", root, pos)); break;
-			case 'W':
-			{
-				GameObject well = Thing("well", "HardProp", root, pos);
-				Builder.Add<Animator>(well);
-				Busy(well);
-				break;
-			}
-			case 'G':
-			{
-				GameObject nugget = Parts(Thing("goldNugget", "GoldNugget", root, pos), "nugget", "nuggetDug1", "nuggetDug2", "nuggetDug3");
-				Builder.Add<GoldNugget>(nugget);
-				Busy(nugget);
-				break;
-			}
-			case 'T':
-			{
-				GameObject toilet = Thing("toilet", "Toilet", root, pos);
-				Builder.Make("gun", toilet.transform);
-				Builder.Add<Animator>(toilet);
-				Builder.Add<Toilet>(toilet);
-				Busy(toilet);
-				break;
-			}
-			case 'P':
-			{
-				GameObject piano = Thing("piano", "Piano", root, pos);
-				Builder.Add<Animator>(piano);
-				Builder.Add<Piano>(piano);
-				Busy(piano);
-				break;
-			}
-			case 'M':
-			{
-				GameObject musician = Thing("musician", "Musician", root, pos);
-				Model("musicianModel", musician.transform);
-				Builder.Add<Animator>(musician);
-				Builder.Add<Musician>(musician);
-				Busy(musician);
-				break;
-			}
-			case 'D':
-			{
-				GameObject dancer = Thing("dancer", null, root, pos);
-				Model("dancerModel", dancer.transform);
-				Builder.Add<Dancer>(dancer);
-				break;
-			}
-			case 't':
-			{
-				GameObject target = Thing("target", "Target", root, pos);
-				Builder.Add<Animator>(target);
-				Builder.Add<TutorialTarget>(target);
-				Busy(target);
-				break;
-			}
+			case 'W': Animated(Busy(Thing("well", "HardProp", root, pos))); break;
+			case 'G': Builder.Add<GoldNugget>(Busy(Parts(Thing("goldNugget", "GoldNugget", root, pos), "nugget", "dug1", "dug2", "dug3"))); break;
+			case 'T': Builder.Add<Toilet>(Animated(Busy(Parts(Thing("toilet", "Toilet", root, pos), "gun")))); break;
+			case 'P': Builder.Add<Piano>(Animated(Busy(Thing("piano", "Piano", root, pos)))); break;
+			case 'M': Builder.Add<Musician>(Animated(Busy(Modelled(Thing("musician", "Musician", root, pos))))); break;
+			case 'D': Builder.Add<Dancer>(Modelled(Thing("dancer", null, root, pos))); break;
+			case 't': Builder.Add<TutorialTarget>(Animated(Busy(Thing("target", "Target", root, pos)))); break;
 			case 'c': Animal("chicken", root, pos).chicken = true; break;
 			case 'r': Animal("rat", root, pos).rat = true; break;
 			case 'o': Animal("cow", root, pos).cow = true; break;
 			case 'y': Animal("coyote", root, pos).coyote = true; break;
 			case 'h':
 			{
-				GameObject horse = Thing("horse", "Horse", root, pos);
-				Builder.Add<Animator>(Builder.Make("horseModel", horse.transform));
+				// 0 the horse's model (it kicks), 1 the trap on the tile to its right.
+				GameObject horse = Busy(Thing("horse", "Horse", root, pos));
+				Animated(Builder.Make("horseModel", horse.transform));
 				Trap("kick", "HorseTrap", horse.transform, pos + Vector3.right);
-				Busy(horse);
 				break;
 			}
 			case 's':
 			{
+				// 0 the mesh whose child 0 bites, 1 the trap on the snake's own tile.
 				GameObject snake = Thing("snake", null, root, pos);
-				Builder.Add<Animator>(Builder.Make("snakeModel", Builder.Make("mesh", snake.transform).transform));
+				Animated(Builder.Make("snakeModel", Builder.Make("mesh", snake.transform).transform));
 				Trap("bite", "SnakeTrap", snake.transform, pos);
 				break;
 			}
@@ -421,21 +358,15 @@ public static class Modules
 				Busy(demo);
 				break;
 			}
-			case 'q':
-			{
-				GameObject chest = Thing("goldChest", null, root, pos);
-				Builder.Add<GoldChest>(chest);
-				break;
-			}
+			case 'q': Builder.Add<GoldChest>(Thing("goldChest", null, root, pos)); break;
 			case 'g':
 			{
 				// The safe holds the gift: 0 its mesh, 1 the trigger on the tile below, 2 the timer.
-				GameObject safe = Thing("giftSafe", "HardProp", root, pos);
-				Builder.Add<Animator>(Builder.Make("mesh", safe.transform));
+				GameObject safe = Busy(Thing("giftSafe", "HardProp", root, pos));
+				Animated(Builder.Make("mesh", safe.transform));
 				At(Builder.Make("giftTrigger", safe.transform), pos + Vector3.back);
 				Builder.Add<TextMesh>(Builder.Make("giftTimer", safe.transform));
 				Builder.Add<Gift>(safe);
-				Busy(safe);
 				break;
 			}
 		}
@@ -465,6 +396,19 @@ public static class Modules
 	static GameObject Busy(GameObject go)
 	{
 		Builder.Add<BusyTile>(go);
+		return go;
+	}
+
+	static GameObject Animated(GameObject go)
+	{
+		Builder.Add<Animator>(go);
+		return go;
+	}
+
+	// Child 0 a person's model (the dancer's and the musician's Animator is on it).
+	static GameObject Modelled(GameObject go)
+	{
+		Model(go.name + "Model", go.transform);
 		return go;
 	}
 

@@ -25,7 +25,7 @@ public static class Scenes
 		"fart01", "fart02", "fart03", "horse01", "horse02", "manHit01", "manHit02", "manHit03", "manHit04",
 		"death01", "death02", "death03", "death04", "death05", "scared01", "scared02", "scared03", "scared04",
 		"wScared01", "wScared02", "wDeath01", "coyoteAlert", "coyotePreAttack", "coyoteDeath", "cow01",
-		"chicken01", "chicken02", "chickenDeath" };
+		"chicken01", "chicken02", "chickenDeath", "bearTrap", "eagle" };
 
 	// Audio with one child AudioSource per clip name (Audio gathers its children in Awake).
 	public static Audio MakeAudio(Transform parent = null)
@@ -78,6 +78,10 @@ public static class Scenes
 		select.purchaseButtons = purchase;
 		select.characterPrice = Builder.Add<Text>(Builder.Make("characterPrice", purchase.transform));
 		select.characterGoldPrice = Builder.Add<Text>(Builder.Make("characterGoldPrice", purchase.transform));
+		// Page buttons: the scene opens on page one, so only "next" shows.
+		select.btNext = Builder.Make("btNext", canvas.transform);
+		select.btBack = Builder.Make("btBack", canvas.transform);
+		select.btBack.SetActive(false);
 		Builder.Fill(select, canvas.transform);
 	}
 }

@@ -249,9 +249,8 @@ public class Stats : MonoBehaviour {
 			}
 			statsDescription[0].text = "<color=#468fd1>" + LanguageDictionary.GetTranslation("Level") + " " + completedLevels + "</color>";
 		} else {
-			// With no completed levels, initialLifeCount of 0 or less reads as killed and anything
-			// else as gave up.
-			if (character.initialLifeCount <= 0) {
+			// With no completed levels, no lives left reads as killed and anything else as gave up.
+			if (character.lifeCount <= 0) {
 				levelTitle.text = LanguageDictionary.GetTranslation("JUST ARRIVED AND GOT KILLED!");
 			} else {
 				levelTitle.text = LanguageDictionary.GetTranslation("JUST ARRIVED AND GAVE UP!");

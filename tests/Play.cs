@@ -1,0 +1,69 @@
+// Test harness: starts the game as example/ does (same scene builder, same typed commands), with
+// its own PlayerPrefs file and random seed, and keeps what the game logs.
+using System;
+using System.IO;
+using UnityEngine;
+using StandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class Play : IDisposable
+{
+	static readonly TextWriter console = Console.Out;
+	readonly StringWriter log = new StringWriter();
+	public readonly string prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+
+	/// <summary>A first start, or a later one when `tutorialDone` (the save says the tutorial was played).</summary>
+	public Play(bool tutorialDone = true, int seed = 1, SystemLanguage language = SystemLanguage.English)
+	{
+		Start(seed, language, tutorialDone);
+	}
+
+	/// <summary>Starts the game again on the same save, as a second run of example/ does.</summary>
+	public void Start(int seed = 1, SystemLanguage language = SystemLanguage.English, bool tutorialDone = false)
+	{
+		Console.SetOut(log);
+		Host.Reset();
+		PlayerPrefs.filePath = prefsFile;
+		PlayerPrefs.Load();
+		if (tutorialDone) PlayerPrefs.SetInt("tutorial", 1);
+		UnityEngine.Random.InitState(seed);
+		Application.systemLanguage = language;
+		UnityEngine.Screen.width = 1080;
+		UnityEngine.Screen.height = 1920;
+		Scenes.Register();
+		Host.LoadScene(0);
+		for (int i = 0; i < Commands.settleFrames; i++) Host.Step();
+	}
+
+	/// <summary>Runs typed commands, as from the start's standard input.</summary>
+	public Play Do(params string[] commands)
+	{
+		foreach (string c in commands) Commands.Execute(c);
+		return this;
+	}
+
+	/// <summary>What the game logged so far (and clears it when `clear`).</summary>
+	public string Log(bool clear = false)
+	{
+		string text = log.ToString();
+		if (clear) log.GetStringBuilder().Clear();
+		return text;
+	}
+
+	/// <summary>The texts on screen, as the `screen` command prints them.</summary>
+	public string Screen()
+	{
+		int start = log.GetStringBuilder().Length;
+		Commands.Execute("screen");
+		return log.ToString().Substring(start);
+	}
+
+	public void Dispose()
+	{
+		Console.SetOut(console);
+		Host.Reset();
+		File.Delete(prefsFile);
+	}
+}
