@@ -46,7 +46,7 @@ public static class Builder
 	{
 		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
-			if (f.IsInitOnly || f.IsNotSerialized) continue;
+			if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute))) continue;
 			Type t = f.FieldType;
 			object value = f.GetValue(c);
 			if (t.IsArray)

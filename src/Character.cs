@@ -484,7 +484,7 @@ public class Character : MonoBehaviour
 
       hasHorse = false;
       mesh.localPosition = Vector3.zero;
-      attackAnimation = attackAnimation;
+      attackAnimation = "attack";
       if (horse != null)
       {
         horse.SetActive(false);

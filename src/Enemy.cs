@@ -441,7 +441,7 @@ public class Enemy : MonoBehaviour
         {
             hasHorse = false;
             mesh.localPosition = Vector3.zero;
-            attackAnimation = attackAnimation;
+            attackAnimation = "attack";
             if (horse != null)
             {
                 horse.SetActive(false);
@@ -576,10 +576,10 @@ public class Enemy : MonoBehaviour
         if (sharpChance <= sharpMoveOdds)
         {
             //Se for sharp
-            float enemyX = Mathf.Abs(currentEnemyTile.x);
-            float playerX = Mathf.Abs(character.currentPlayerTile.x);
-            float enemyZ = Mathf.Abs(currentEnemyTile.z);
-            float playerZ = Mathf.Abs(character.currentPlayerTile.z);
+            float enemyX = currentEnemyTile.x;
+            float playerX = character.currentPlayerTile.x;
+            float enemyZ = currentEnemyTile.z;
+            float playerZ = character.currentPlayerTile.z;
             // longestDirection and shortestDirection read these two differences, so they must only
             // be called after this point.
             differenceX = Mathf.Abs(playerX - enemyX);

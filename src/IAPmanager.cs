@@ -594,7 +594,7 @@ public class IAPmanager : MonoBehaviour, IStoreListener
 
     public static bool isCharacterPromo(int selectedCharacter) //iap
     {
-        if (selectedCharacter == 2 && PlayerPrefs.GetInt("w20") == 5)
+        if (selectedCharacter == 1 && PlayerPrefs.GetInt("w20") == 5)
         {
             return true;
         }

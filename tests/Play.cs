@@ -1,7 +1,10 @@
 // Test harness: starts the game as example/ does (same scene builder, same typed commands), with
 // its own PlayerPrefs file and random seed, and keeps what the game logs.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using StandIn;
 using Xunit;
@@ -20,11 +23,21 @@ public sealed class Play : IDisposable
 		Start(seed, language, tutorialDone);
 	}
 
+	// The game's static fields as a new process has them; each start puts them back, as a new run of example/ would.
+	static readonly Dictionary<FieldInfo, object> statics = typeof(Level).Assembly.GetTypes()
+		.Where(t => t.Namespace == null && !t.ContainsGenericParameters)
+		.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+		.Where(f => !f.IsLiteral && !f.IsInitOnly)
+		.ToDictionary(f => f, f => Copy(f.GetValue(null)));
+
+	static object Copy(object value) => value is Array a ? a.Clone() : value;
+
 	/// <summary>Starts the game again on the same save, as a second run of example/ does.</summary>
 	public void Start(int seed = 1, SystemLanguage language = SystemLanguage.English, bool tutorialDone = false)
 	{
 		Console.SetOut(log);
 		Host.Reset();
+		foreach (var s in statics) s.Key.SetValue(null, Copy(s.Value));
 		PlayerPrefs.filePath = prefsFile;
 		PlayerPrefs.Load();
 		if (tutorialDone) PlayerPrefs.SetInt("tutorial", 1);
