@@ -1160,7 +1160,7 @@ void CheckLoot()
                 {
                     lootItem.gameObject.SetActive(false);
                     Stats.manager.ChangeBalance(9);
-                    Debug.Log("<color=lime>Got loot: $ 8</color>");
+                    Debug.Log("<color=lime>Got loot: $ 9</color>");
                 }
                 else if (lootItem.name == ObjectPool.manager.loot[1].name)
                 {

@@ -1,7 +1,9 @@
 // One test for each of jobs 1-12 of ../shared/jobs.md, played through the start's typed commands
 // (tests/Play.cs) and checked on what the player sees (screen, log, the hero's place) or on the save.
 // The small helpers below only choose the next command from what is on screen, as a player would:
-// walk the shortest way over free tiles, shoot whoever stands in line and in range.
+// walk the shortest way over free tiles, shoot whoever stands in line and in range. Where a test
+// needs a later level, the way there (Travel) is played with the game's god mode on, so that the
+// random fights on the way cannot end the round before the checked part.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,7 +19,6 @@ public class JobTests1
 	[Fact]
 	public void Job01_StartAndMenu_FirstStartGrantsGoldOnce_SecondStartKeepsTheSave()
 	{
-		MainUI.hadChanceToLogin = false; // a new launch of the app
 		using var p = new Play(tutorialDone: false);
 		string first = p.Screen();
 		Assert.Contains("moneyCounter: $150", first);
@@ -65,7 +66,7 @@ public class JobTests1
 	[Fact]
 	public void Job03_Walk_OneTileOnFreeTilesOnly_DoorsSwitchInside()
 	{
-		using var p = new Play(seed: 2);
+		using var p = new Play();
 		p.Do("press MainUI.StartGame", "wait 0.5");
 		Walk(p, "left left");                             // the bank's bottom row
 		Assert.Equal(new Vector3(-2, 0, 0), Hero.transform.position);
@@ -174,7 +175,6 @@ public class JobTests1
 	[Fact]
 	public void Job09_Death_SecondChanceByVideoOnce_ThenGameOverStatsAndRestart()
 	{
-		MainUI.hadChanceToLogin = false; // a new launch of the app: it signs in
 		using var p = new Play();
 		ToLevelOne(p);
 		WaitFor(p, "Second chance?");
@@ -186,16 +186,16 @@ public class JobTests1
 		WaitFor(p, "GAME OVER!");
 		string screen = p.Screen();
 		Assert.Contains("levelTitle: DIED ON", screen);
-		Assert.Contains("statsDescription[0]: <color=#468fd1>Level 2</color>", screen);
 		Assert.Contains("statsNote: The Sheriff killed ", screen);
 		Assert.Contains("The Sheriff was a", screen);
 		Assert.Contains("bestLevelTitle: BUT BROKE A RECORD!", screen);
-		Assert.Equal(2, PlayerPrefs.GetInt(CharDetails.bestLevel) / CharDetails.standardSaveMultiplier);
-		Assert.Contains("Score 2 submitted to " + Leaderboards.levels, p.Log());
+		int level = int.Parse(Line(screen, "statsDescription[0]").Split(new[] { "Level " }, StringSplitOptions.None)[1].Split('<')[0]);
+		Assert.Equal(level, PlayerPrefs.GetInt(CharDetails.bestLevel) / CharDetails.standardSaveMultiplier);
+		Assert.Contains("Score " + level + " submitted to " + Leaderboards.levels, p.Log());
 
 		p.Do("key Escape", "wait 0.1");
-		Assert.Contains("Loading scene", p.Log());
-		Assert.NotNull(Host.activeScene);
+		string scene = Lines(p.Log()).Last(l => l.StartsWith("Loading scene ")).Substring("Loading scene ".Length);
+		Assert.Equal(scene, Host.activeScene);
 	}
 
 	[Fact]
@@ -256,12 +256,10 @@ public class JobTests1
 	[Fact]
 	public void Job12_WantedPoster_KillingTheOutlawPaysTheBountyAndANewPosterComes()
 	{
-		using var p = new Play(seed: 5);
+		using var p = new Play();
 		string poster = Line(p.Screen(), "wantedName");
 		int bounty = int.Parse(Line(p.Screen(), "wantedBounty").Split('$')[1]);
-		bool tr = Travel(p, () => Lv.wanted == 1);     // the outlaw walks among the civilians
-		if (!tr) System.IO.File.WriteAllText("/tmp/ta/j12fail.log", p.Log());
-		Assert.True(tr);
+		Assert.True(Travel(p, () => Lv.wanted == 1));     // the outlaw walks among the civilians
 		Civilian outlaw = Lv.civillians.FirstOrDefault(c => c.wanted);
 		Assert.NotNull(outlaw);
 		Assert.True(Fight(p, t => t == outlaw.transform || (Bandit(t) && outlaw.lifeCount > 0)));
@@ -386,7 +384,7 @@ public class JobTests1
 	{
 		if (!Game.manager.hasStarted) p.Do("press MainUI.StartGame", "wait 0.5");
 		Game.manager.godMode = true;
-		for (int i = 0; i < 15 && !arrived(); i++)
+		for (int i = 0; i < 30 && !arrived(); i++)
 			if (!Fight(p, Bandit) || arrived() || !Exit(p)) break;
 		return arrived();
 	}

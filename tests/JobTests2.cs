@@ -275,18 +275,12 @@ public class JobTests2
 	[InlineData((SystemLanguage)14, "Random", "Page 1")] // French, in the engine's numbering
 	public void Languages_ByDeviceLanguage_EnglishOtherwise_MissingKeysComeBackAsThemselves(SystemLanguage device, string random, string page)
 	{
-		// The table is built once a launch: forget it, as a new launch would.
-		LanguageDictionary.isLanguageSet = false;
-		try
-		{
-			using var p = new Play(language: device);
-			p.Do("press MainUI.LoadScene characters");
-			string screen = p.Screen();
-			Assert.Contains("characterName: " + random, screen);
-			Assert.Contains("pageNumber: " + page, screen);
-			Assert.Equal("No such phrase", LanguageDictionary.GetTranslation("No such phrase"));
-		}
-		finally { LanguageDictionary.isLanguageSet = false; }
+		using var p = new Play(language: device);
+		p.Do("press MainUI.LoadScene characters");
+		string screen = p.Screen();
+		Assert.Contains("characterName: " + random, screen);
+		Assert.Contains("pageNumber: " + page, screen);
+		Assert.Equal("No such phrase", LanguageDictionary.GetTranslation("No such phrase"));
 	}
 
 	[Fact]
