@@ -13,10 +13,6 @@ public static class Everyplay
 		return recording;
 	}
 
-	public static bool IsPaused () {
-		return paused;
-	}
-
 	public static void StartRecording () {
 		recording = true;
 		paused = false;

@@ -39,11 +39,6 @@ namespace Heyzap
 			displayListener = listener;
 		}
 
-		/// <summary>Whether an ad is on screen (shown and not yet finished or closed).</summary>
-		public static bool IsShowing () {
-			return showing;
-		}
-
 		/// <summary>The viewer watches the ad on screen to the end (true) or closes it early (false);
 		/// the display listener then gets the result.</summary>
 		public static void Finish (bool watchedToEnd) {

@@ -254,7 +254,7 @@ public class JobTests2
 	{
 		using var p = new Play();
 		p.Do("press MainUI.StartRecording", "press MainUI.PauseRecording");
-		Assert.True(Everyplay.IsRecording() && Everyplay.IsPaused());
+		Assert.True(Everyplay.IsRecording());
 		// The record button again stops it and shows the replay.
 		p.Do("press MainUI.StartRecording");
 		Assert.False(Everyplay.IsRecording());

@@ -73,10 +73,13 @@ public sealed class Play : IDisposable
 		return log.ToString().Substring(start);
 	}
 
+	/// <summary>An exception in the game's code during the test fails it, as the engine logs it and plays on.</summary>
 	public void Dispose()
 	{
 		Console.SetOut(console);
+		string errors = string.Join("\n", Host.errors);
 		Host.Reset();
 		File.Delete(prefsFile);
+		Assert.True(errors == "", errors);
 	}
 }
