@@ -137,6 +137,17 @@ namespace StandIn
 
 		public static List<GameObject> Objects() => objects.FindAll(go => !go.destroyed && !go.InTemplate);
 
+		public static T Find<T>() where T : Component
+		{
+			foreach (GameObject go in objects)
+				if (!go.destroyed && go.activeInHierarchy)
+				{
+					T c = go.GetComponent<T>();
+					if (c != null) return c;
+				}
+			return null;
+		}
+
 		internal static void Register(GameObject go) { objects.Add(go); }
 
 		// ---------- lifecycle messages ----------
