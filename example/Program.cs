@@ -28,6 +28,8 @@ public static class Program
 		Screen.width = 1080;
 		Screen.height = 1920;
 
+		// The Play Games service's quest list: one quest whose milestone pays gold.
+		GooglePlayGames.PlayGamesPlatform.Instance.AddQuest("Gold rush", "{\"gold\": 50}");
 		Scenes.Register();
 		Host.LoadScene(0);
 		// The first frames run before anyone can touch the screen (Start, first Update).
