@@ -48,19 +48,24 @@ public static class GameEvents {
 		}
 	}
 
-	// The moments below have no listener in the game; they only mark the moment.
+	// The moments below have no listener in the game; they are announced in the log.
 	public static void GameStart () {
+		Debug.Log("<color=green>Moment: game start</color>");
 	}
 
 	public static void PlayerMove () {
+		Debug.Log("<i>Moment: player moved</i>");
 	}
 
 	public static void PlayerAttack () {
+		Debug.Log("<i>Moment: player attack</i>");
 	}
 
 	public static void CharacterPurchased () {
+		Debug.Log("<color=lime>Moment: character purchased</color>");
 	}
 
 	public static void ProductPurchased () {
+		Debug.Log("<color=lime>Moment: product purchased</color>");
 	}
 }
