@@ -3,6 +3,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using StandIn;
 
 public static class Builder
@@ -23,6 +24,23 @@ public static class Builder
 	public static T Add<T>(GameObject go) where T : Component
 	{
 		return go.AddComponent<T>();
+	}
+
+	// A UI button (Image and Button) whose click calls target's public method, if one is named.
+	public static Button MakeButton(string name, Transform parent, UnityEngine.Object target = null, string method = null, object argument = null)
+	{
+		GameObject go = Make(name, parent);
+		Add<Image>(go);
+		Button button = Add<Button>(go);
+		return method == null ? button : Wire(button, target, method, argument);
+	}
+
+	// One more call on the button's onClick list, as the scene file holds it: a public method of
+	// target, with the fixed argument of a method that takes one.
+	public static Button Wire(Button button, UnityEngine.Object target, string method, object argument = null)
+	{
+		button.onClick.AddPersistentListener(target, method, argument);
+		return button;
 	}
 
 	// A template: it and its children get no messages; Instantiate gives a live copy.

@@ -1,6 +1,7 @@
 // The start's input: turns one typed line into what the engine would deliver over successive
-// frames (touches, keys, UI button presses, the ad viewer) and prints the screen's texts.
+// frames (touches, keys, clicks on the buttons shown, the ad viewer) and prints what the screen shows.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -117,73 +118,49 @@ public static class Commands
 		Host.Step();
 	}
 
-	// What a UI button does: calls a public method of the component on the active object that
-	// carries it. Prints why when it cannot, and answers false then.
+	// A click on a shown button (active, its Button enabled): the one named `target`, or the first
+	// wired to Component.Method (with that argument, when one is given). Prints why when there is
+	// none, and answers false then.
 	static bool Press(string target, string argument)
 	{
 		int dot = target.IndexOf('.');
-		if (dot <= 0 || dot == target.Length - 1) { Console.WriteLine("malformed press: " + target); return false; }
-		string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
-		Type type = GameType(typeName);
-		if (type == null) { Console.WriteLine("no component type " + typeName); return false; }
-
-		Component component = null;
-		foreach (GameObject go in Host.Objects())
-		{
-			if (go == null || !go.activeInHierarchy) continue;
-			component = go.GetComponent(type);
-			if (component != null) break;
-		}
-		if (component == null) { Console.WriteLine("no active " + typeName + " in the scene"); return false; }
-
-		foreach (MethodInfo m in type.GetMethods(BindingFlags.Public | BindingFlags.Instance))
-		{
-			if (m.Name != methodName) continue;
-			ParameterInfo[] ps = m.GetParameters();
-			object[] values;
-			if (argument == null)
+		if (dot == 0 || dot == target.Length - 1 || (dot < 0 && argument != null)) { Console.WriteLine("malformed press: " + target); return false; }
+		foreach (Button button in Shown())
+			if (dot < 0 ? button.name == target : Calls(button, target.Substring(0, dot), target.Substring(dot + 1), argument))
 			{
-				if (ps.Length > 1 || (ps.Length == 1 && !ps[0].HasDefaultValue)) continue;
-				values = ps.Length == 0 ? new object[0] : new object[] { ps[0].DefaultValue };
+				Host.Click(button);
+				return true;
 			}
-			else
-			{
-				object value;
-				if (ps.Length != 1 || !Parse(argument, ps[0].ParameterType, out value)) continue;
-				values = new object[] { value };
-			}
-			m.Invoke(component, values);
-			return true;
-		}
-		Console.WriteLine("no method " + typeName + "." + methodName + (argument == null ? "()" : "(" + argument + ")"));
+		Console.WriteLine(dot < 0 ? "no shown button named " + target
+			: "no shown button calls " + target + (argument == null ? "" : " " + argument));
 		return false;
 	}
 
-	static Type GameType(string name)
+	static List<Button> Shown()
 	{
-		Assembly game = typeof(Character).Assembly;
-		Type t = game.GetType(name);
-		if (t == null)
-			foreach (Type c in game.GetTypes())
-				if (c.Name == name) { t = c; break; }
-		return t != null && typeof(Component).IsAssignableFrom(t) ? t : null;
-	}
-
-	static bool Parse(string text, Type type, out object value)
-	{
-		value = null;
-		if (type == typeof(string)) { value = text; return true; }
-		if (type == typeof(int)) { int i; if (int.TryParse(text, out i)) value = i; }
-		else if (type == typeof(bool)) { bool b; if (bool.TryParse(text, out b)) value = b; }
-		else if (type == typeof(float))
+		List<Button> shown = new List<Button>();
+		foreach (GameObject go in Host.Objects())
 		{
-			float f;
-			if (float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f)) value = f;
+			Button button = go.activeInHierarchy ? go.GetComponent<Button>() : null;
+			if (button != null && button.enabled) shown.Add(button);
 		}
-		return value != null;
+		return shown;
 	}
 
-	// What the screen shows: every active, non-empty Text and TextMesh as `name: text`.
+	static bool Calls(Button button, string component, string method, string argument)
+	{
+		for (int i = 0; i < button.onClick.GetPersistentEventCount(); i++)
+		{
+			object value = button.onClick.GetPersistentArgument(i);
+			string text = value is UnityEngine.Object o ? o.name : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+			if (button.onClick.GetPersistentTarget(i).GetType().Name == component && button.onClick.GetPersistentMethodName(i) == method
+				&& (argument == null || argument == text)) return true;
+		}
+		return false;
+	}
+
+	// What the screen shows: every active, non-empty Text and TextMesh as `name: text`, then the
+	// shown buttons as `button: name`.
 	static void Screen()
 	{
 		foreach (GameObject go in Host.Objects())
@@ -194,6 +171,7 @@ public static class Commands
 			TextMesh mesh = go.GetComponent<TextMesh>();
 			if (mesh != null) Print(go.name, mesh.text);
 		}
+		foreach (Button button in Shown()) Print("button", button.name);
 	}
 
 	static void Print(string name, string text)

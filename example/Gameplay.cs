@@ -117,7 +117,7 @@ public static class Gameplay
 		for (int i = 0; i < 6; i++) Inactive(Img("karma" + i, karma).gameObject);
 		Inactive(Txt("karmaText", karma, "!").gameObject);
 		level.boxKarma = karma;
-		Button pause = Btn("btPause", hud);
+		Button pause = Btn("btPause", hud, game, "PauseResume");
 		level.pauseSprite = ui.pauseIcon = pause.GetComponent<Image>();
 		ui.pauseIcons = new Sprite[] { Asset<Sprite>("pause"), Asset<Sprite>("play") };
 		Transform lives = Builder.Make("lives", hud).transform;
@@ -127,7 +127,7 @@ public static class Gameplay
 			character.lifeIcon[i] = Img("lifeIcon" + i, lives).gameObject;
 			Builder.Add<Animation>(character.lifeIcon[i]);
 		}
-		ui.attackButton = Inactive(Btn("attackButton", hud).gameObject);
+		ui.attackButton = Inactive(Btn("attackButton", hud, character, "AttackButton").gameObject);
 		weapons.chosenUpgradeImage = Img("chosenUpgradeImage", hud);
 		ui.duelBanner = Builder.Add<Animation>(Builder.Make("duelBanner", hud));
 		ui.copsBanner = Builder.Add<Animation>(Builder.Make("copsBanner", hud));
@@ -136,35 +136,49 @@ public static class Gameplay
 		Transform menu = Builder.Make("panelMenu", c).transform;
 		ui.panelMenu = menu.gameObject;
 		ui.menuButtons = Builder.Make("menuButtons", menu);
-		foreach (string b in new[] { "btPlay", "btWeapons", "btSettings", "btVideoShop" }) Btn(b, ui.menuButtons.transform);
+		Btn("btPlay", ui.menuButtons.transform, ui, "StartGame");
+		Btn("btWeapons", ui.menuButtons.transform, ui, "ShowWeapons");
+		Btn("btSettings", ui.menuButtons.transform, ui, "SwitchSettings");
 		level.settingsSprite = ui.menuButtons.transform.GetChild(2).GetComponent<Image>();
-		ui.characterButton = Btn("btCharacters", menu).gameObject;
+		ui.characterButton = Btn("btCharacters", menu, ui, "LoadScene", "characters").gameObject;
 		level.tapText = Txt("tapText", menu, "TAP TO START");
-		level.tapSprite = Img("tapSprite", menu);
+		// The tap-to-start area: in the tutorial, where the menu buttons are hidden, the only start.
+		level.tapSprite = Btn("tapSprite", menu, ui, "StartGame").GetComponent<Image>();
 		ui.serviceButtons = Builder.Make("serviceButtons", menu);
-		foreach (string b in new[] { "btAchievements", "btLeaderboards", "btQuests" }) Btn(b, ui.serviceButtons.transform);
-		ui.btAuthenticate = Btn("btAuthenticate", menu).gameObject;
-		ui.recordButton = Btn("recordButton", menu).gameObject;
+		Btn("btAchievements", ui.serviceButtons.transform, ui, "ShowAchievements");
+		Btn("btLeaderboards", ui.serviceButtons.transform, ui, "ShowLeaderboards");
+		Btn("btQuests", ui.serviceButtons.transform, ui, "ShowAllQuests");
+		ui.btAuthenticate = Btn("btAuthenticate", menu, ui, "AuthenticateServices").gameObject;
+		ui.recordButton = Btn("recordButton", menu, ui, "StartRecording").gameObject;
 		ui.cameraButtonAnimation = Builder.Add<Animation>(ui.recordButton);
-		Put(ui, menu, "replayButton", "facecamButton", "facecamCheck", "leaderboardInfo");
+		ui.replayButton = Btn("replayButton", menu, ui, "ShowReplay").gameObject;
+		Put(ui, menu, "facecamButton", "facecamCheck", "leaderboardInfo");
 
 		// Settings: child 0 the content shown while open; each toggle has child 1 its check.
 		GameObject settings = Builder.Make("panelSettings", c);
 		Builder.Add<Animation>(settings);
 		ui.panelSettings = settings;
 		Transform content = Inactive(Builder.Make("content", settings.transform)).transform;
-		foreach (string b in new[] { "btAudio", "btShadows", "btBlood", "btControls", "btNotifications" })
+		string[,] toggles = { { "btAudio", "SwitchAudio" }, { "btShadows", "SwitchQuality" }, { "btBlood", "SwitchBlood" },
+			{ "btControls", "SwitchControls" }, { "btNotifications", "SwitchNotifications" } };
+		for (int i = 0; i < toggles.GetLength(0); i++)
 		{
-			Transform t = Btn(b, content).transform;
+			Transform t = Btn(toggles[i, 0], content, ui, toggles[i, 1]).transform;
 			Img("icon", t);
 			Img("check", t);
-			typeof(MainUI).GetField(b).SetValue(ui, t);
+			typeof(MainUI).GetField(toggles[i, 0]).SetValue(ui, t);
 		}
 		Button soundButton = Btn("btSound", content);
 		stSound sound = Builder.Add<stSound>(soundButton.gameObject);
+		Builder.Wire(soundButton, sound, "SoundSwitch");
 		sound.OnOffImage = soundButton.GetComponent<Image>();
 		sound.audioText = Txt("audioText", soundButton.transform);
 		Builder.Fill(sound);
+		Btn("btRestore", content, ui, "RestorePurchases");
+		Btn("btRate", content, ui, "OpenURL", "https://example.com/");
+		// The developers' buttons: $50 more, and a wiped save.
+		Btn("btMoney", content, ui, "Money");
+		Btn("btReset", content, ui, "Reset");
 
 		// Weapons shop: slots, the two highlights, the info windows.
 		GameObject shop = Builder.Make("panelWeapons", c);
@@ -172,16 +186,20 @@ public static class Gameplay
 		Put(weapons, shop.transform, "weaponPower", "weaponRange", "lifeCount", "upgrade01spriteA", "upgrade01spriteB", "upgrade02sprite", "upgrade03sprite");
 		WeaponSelector weaponSel = Selector("weaponSelector", shop.transform, false);
 		WeaponSelector upgradeSel = Selector("upgradeSelector", shop.transform, true);
-		weaponSel.revolvers = Slots("revolver", shop.transform, 4);
-		weaponSel.shotguns = Slots("shotgun", shop.transform, 4);
-		weaponSel.meelee = Slots("meelee", shop.transform, 5);
-		upgradeSel.upgrades = Slots("upgrade", shop.transform, 4);
+		weaponSel.revolvers = Slots("revolver", shop.transform, 4, weapons, 0);
+		weaponSel.shotguns = Slots("shotgun", shop.transform, 4, weapons, 1);
+		weaponSel.meelee = Slots("meelee", shop.transform, 5, weapons, 2);
+		upgradeSel.upgrades = Slots("upgrade", shop.transform, 4, weapons, -1);
 		weapons.weaponSelector = weaponSel.transform;
 		weapons.upgradeSelector = upgradeSel.transform;
 		ui.panelWeaponInfo = Builder.Make("panelWeaponInfo", c);
 		Put(weapons, ui.panelWeaponInfo.transform, "weaponPictureInfo", "weaponNameInfo", "weaponPowerInfo", "weaponRangeInfo", "weaponCurrencyPrice", "weaponIAPPrice");
+		Btn("btWeaponCurrency", ui.panelWeaponInfo.transform, weapons, "PurchaseWeaponCurrency");
+		Btn("btWeaponMoney", ui.panelWeaponInfo.transform, weapons, "PurchaseWeapon");
 		ui.panelUpgradeInfo = Builder.Make("panelUpgradeInfo", c);
 		Put(weapons, ui.panelUpgradeInfo.transform, "UpgradeInfo1", "UpgradeInfo2", "UpgradeInfo3", "UpgradeInfo4", "upgradeNameInfo", "upgradeCurrencyPrice", "upgradeIAPPrice");
+		Btn("btUpgradeCurrency", ui.panelUpgradeInfo.transform, weapons, "PurchaseUpgradeCurrency");
+		Btn("btUpgradeMoney", ui.panelUpgradeInfo.transform, weapons, "PurchaseUpgrade");
 		weapons.revolvers = Prefabs("revolver", 4);
 		weapons.shotguns = Prefabs("shotgun", 4);
 		weapons.meelee = Prefabs("meelee", 5);
@@ -202,6 +220,10 @@ public static class Gameplay
 		ui.panelQuests = Builder.Make("panelQuests", papers.transform);
 		Builder.Add<Animation>(ui.panelQuests);
 		Video("btNewQuests", ui.panelQuests.transform).newQuests = true;
+		// The papers shown while paused and after game over: turn the page, give up, back to the menu.
+		Btn("btPageTurn", ui.panelQuests.transform, ui, "SwitchQuestAndStats");
+		Btn("btGiveUpRound", ui.panelQuests.transform, ui, "ForceGameover");
+		Btn("btHome", ui.panelQuests.transform, ui, "GoToMenu", 0);
 		ui.panelStats = Builder.Make("panelStats", papers.transform);
 		Builder.Add<Animation>(ui.panelStats);
 		Transform sp = ui.panelStats.transform;
@@ -210,8 +232,8 @@ public static class Gameplay
 		Put(stats, sp, "mugshot", "statsDescription", "charName", "levelTitle", "bestLevelText", "bestLevelTitle", "statsNote");
 		Builder.Fill(stats);
 		Video("btDoubleGold", sp).doubleGold = true;
-		ui.bigRestartButton = Btn("bigRestartButton", sp).gameObject;
-		ui.miniRestartButton = Btn("miniRestartButton", sp).gameObject;
+		ui.bigRestartButton = Btn("bigRestartButton", sp, ui, "Restart").gameObject;
+		ui.miniRestartButton = Btn("miniRestartButton", sp, ui, "Restart").gameObject;
 		GameObject wantedPanel = Builder.Make("panelWanted", papers.transform);
 		Builder.Add<Animation>(wantedPanel);
 		ui.panelWanted = wantedPanel;
@@ -236,10 +258,12 @@ public static class Gameplay
 		InGamePurchaser igp = Builder.Add<InGamePurchaser>(purchaser);
 		Transform panel = Builder.Make("panelPurchase", purchaser.transform).transform;
 		Put(igp, panel, "productTitle", "productImage", "productPriceText", "productCurrencyText", "weaponPower", "weaponRange", "lifeCount");
-		foreach (string b in new[] { "btBuyCurrency", "btBuyMoney", "btClose" }) Btn(b, panel);
+		Btn("btBuyCurrency", panel, igp, "CurrencyPurchase");
+		Btn("btBuyMoney", panel, igp, "Purchase");
+		Btn("btClose", panel, game, "HidePurchaseWindow");
 		panel.gameObject.SetActive(false);
 
-		BuildGame(game, c, bgMenus);
+		BuildGame(game, ui, c, bgMenus);
 		Builder.Fill(missions, ui.panelQuests.transform);
 
 		Builder.Fill(Builder.Add<Eagle>(Builder.Make("Eagle")));
@@ -255,7 +279,7 @@ public static class Gameplay
 	}
 
 	// The game's windows (second chance, gold chest) and its background for the menus.
-	static void BuildGame(Game game, Transform c, GameObject bgMenus)
+	static void BuildGame(Game game, MainUI ui, Transform c, GameObject bgMenus)
 	{
 		game.bgMenus = bgMenus;
 		// Second chance: the small revive video hands over to the big one when a currency revive
@@ -267,12 +291,15 @@ public static class Gameplay
 		btShowVideo big = Video("btReviveBig", w);
 		small.revive = big.revive = big.isBigButton = true;
 		small.bigButton = Inactive(big.gameObject);
-		Btn("btGiveUp", w);
+		Btn("btGiveUp", w, ui, "ForceGameover");
 		Inactive(game.windowSecondChance);
 		game.windowChest = Builder.Make("windowChest", c);
 		Txt("chestTitle", game.windowChest.transform, "GOLD CHEST");
 		Video("btOpenChest", game.windowChest.transform).goldChest = true;
-		Btn("btCloseChest", game.windowChest.transform);
+		Btn("btCloseChest", game.windowChest.transform, ui, "DisableObject", game.windowChest);
+		UnlockAchievement found = Builder.Add<UnlockAchievement>(game.windowChest);
+		found.achievementId = "YOUR_ACHIEVEMENT_ID_GOLD_CHEST";
+		found.log = "Found a gold chest";
 		Inactive(game.windowChest);
 		Builder.Fill(game);
 	}
@@ -302,18 +329,19 @@ public static class Gameplay
 		return Builder.Add<Image>(Builder.Make(name, parent));
 	}
 
-	static Button Btn(string name, Transform parent)
+	static Button Btn(string name, Transform parent, Component target = null, string method = null, object argument = null)
 	{
-		Image image = Img(name, parent);
-		return Builder.Add<Button>(image.gameObject);
+		return Builder.MakeButton(name, parent, target, method, argument);
 	}
 
-	// A rewarded-video button: Image, Button and child 0 its label.
+	// A rewarded-video button: Image, Button and child 0 its label; a click shows the video.
 	static btShowVideo Video(string name, Transform parent)
 	{
 		Button b = Btn(name, parent);
 		Img("label", b.transform);
-		return Builder.Add<btShowVideo>(b.gameObject);
+		btShowVideo video = Builder.Add<btShowVideo>(b.gameObject);
+		Builder.Wire(b, video, "ShowVideo");
+		return video;
 	}
 
 	static Transform Particles(string name, Transform parent, int count)
@@ -323,12 +351,18 @@ public static class Gameplay
 		return t;
 	}
 
-	static Transform[] Slots(string name, Transform parent, int count)
+	// Shop slots: a weapon slot chooses that type and model, an upgrade slot (type -1) upgrade
+	// i + 1; then the shop equips it if owned, else shows its info window.
+	static Transform[] Slots(string name, Transform parent, int count, Weapons weapons, int type)
 	{
 		Transform[] slots = new Transform[count];
 		for (int i = 0; i < count; i++)
 		{
-			slots[i] = Btn(name + i, parent).transform;
+			Button slot = Btn(name + i, parent);
+			if (type < 0) Builder.Wire(slot, weapons, "SetUpgrade", i + 1);
+			else Builder.Wire(Builder.Wire(slot, weapons, "SetWeaponType", type), weapons, "SetWeaponModel", i);
+			Builder.Wire(slot, weapons, type < 0 ? "SelectOrPurchaseUpgrade" : "SelectOrPurchaseWeapon");
+			slots[i] = slot.transform;
 			slots[i].localPosition = new Vector3(i * 150, 0, 0);
 		}
 		return slots;

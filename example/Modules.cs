@@ -556,6 +556,12 @@ public static class Modules
 		pool.bloodDrops = Piece("bloodDrops");
 		pool.bloodPool = Piece("bloodPool");
 		pool.loot = new[] { Piece("moneyBag"), Piece("coins"), Piece("goldPiece") };
+		// Picked up (switched off), the money bag is counterfeit for the characters that rule names.
+		UnlockAchievement counterfeit = Builder.Add<UnlockAchievement>(pool.loot[0].gameObject);
+		counterfeit.achievementId = "YOUR_ACHIEVEMENT_ID_COUNTERFEIT_MONEY";
+		counterfeit.log = "Counterfeit money";
+		counterfeit.onEnable = false;
+		counterfeit.onDisable = true;
 		pool.bullet = Piece("bullet");
 		pool.civilianMesh = new[] { Model("civilianMale"), Model("civilianFemale") };
 		pool.clothMaterial = Materials("cloth", 6);

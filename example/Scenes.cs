@@ -37,9 +37,11 @@ public static class Scenes
 		return audio;
 	}
 
+	// The back button, which Escape presses too.
 	static void Back()
 	{
-		Builder.Add<BackScene>(Builder.Make("BackScene"));
+		Button back = Builder.MakeButton("btBackScene", Builder.Make("Canvas").transform);
+		Builder.Wire(back, Builder.Add<BackScene>(back.gameObject), "BackTo");
 	}
 
 	// The character screen: SelectCharacter's children are the 21 slots (child 0 of each its
@@ -47,7 +49,7 @@ public static class Scenes
 	static void Characters()
 	{
 		MakeAudio();
-		Builder.Add<IAPmanager>(Builder.Make("IAPmanager"));
+		IAPmanager store = Builder.Add<IAPmanager>(Builder.Make("IAPmanager"));
 		Back();
 
 		GameObject canvas = Builder.Make("Canvas");
@@ -62,25 +64,31 @@ public static class Scenes
 		for (int i = 0; i < CharDetails.characterPrices.Length; i++)
 		{
 			Builder.Model(CharDetails.names[i], models.transform).SetActive(false);
-			GameObject slot = Builder.Make("slot" + (i + 1), slots.transform);
-			slot.transform.localPosition = new Vector3(i % 3, -(i / 3), 0);
-			Builder.Make("check", slot.transform).SetActive(false);
+			Transform slot = Builder.MakeButton("slot" + (i + 1), slots.transform).transform;
+			slot.localPosition = new Vector3(i % 3, -(i / 3), 0);
+			Builder.Make("check", slot).SetActive(false);
 		}
 		SelectCharacter select = Builder.Add<SelectCharacter>(slots);
 		select.characterModels = models.transform;
+		for (int i = 0; i < slots.transform.childCount; i++)
+			Builder.Wire(slots.transform.GetChild(i).GetComponent<Button>(), select, "SelectThis", i);
+		select.randomButton = Builder.MakeButton("btRandom", canvas.transform, select, "RandomChar").transform;
 
-		GameObject start = Builder.Make("startButton", canvas.transform);
-		Builder.Add<SetCharacter>(start);
-		select.startButton = start;
-		// The prices show on the purchase buttons, hidden with them.
+		Button start = Builder.MakeButton("startButton", canvas.transform);
+		Builder.Wire(start, Builder.Add<SetCharacter>(start.gameObject), "SetCurrent");
+		select.startButton = start.gameObject;
+		// The prices show on the purchase buttons, hidden with them: gold, or the store.
 		GameObject purchase = Builder.Make("purchaseButtons", canvas.transform);
-		Builder.Fill(Builder.Add<PurchaseChar>(purchase));
+		PurchaseChar withGold = Builder.Add<PurchaseChar>(purchase);
+		Builder.Fill(withGold);
 		select.purchaseButtons = purchase;
-		select.characterPrice = Builder.Add<Text>(Builder.Make("characterPrice", purchase.transform));
-		select.characterGoldPrice = Builder.Add<Text>(Builder.Make("characterGoldPrice", purchase.transform));
+		Transform money = Builder.MakeButton("btBuyMoney", purchase.transform, store, "PurchaseCharacter").transform;
+		Transform gold = Builder.MakeButton("btBuyCurrency", purchase.transform, withGold, "Purchase").transform;
+		select.characterPrice = Builder.Add<Text>(Builder.Make("characterPrice", money));
+		select.characterGoldPrice = Builder.Add<Text>(Builder.Make("characterGoldPrice", gold));
 		// Page buttons: the scene opens on page one, so only "next" shows.
-		select.btNext = Builder.Make("btNext", canvas.transform);
-		select.btBack = Builder.Make("btBack", canvas.transform);
+		select.btNext = Builder.MakeButton("btNext", canvas.transform, select, "ChangePage").gameObject;
+		select.btBack = Builder.MakeButton("btBack", canvas.transform, select, "ChangePage").gameObject;
 		select.btBack.SetActive(false);
 		Builder.Fill(select, canvas.transform);
 	}

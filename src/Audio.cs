@@ -117,6 +117,9 @@ public class Audio : MonoBehaviour
 
     public void Stop(string audioClipName)
     {
+        if (audioClipName == "saloonTheme") {
+            musicPlaying = false;
+        }
         for (int i = 0; i < audioList.Count; i++) {
             if (audioList[i] != null) {
                 if (audioList[i].name == audioClipName) {

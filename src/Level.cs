@@ -443,6 +443,7 @@ public class Level : MonoBehaviour {
 				duel = true;
 				newModuleTheme = 98;
 				troubleText.text = LanguageDictionary.GetTranslation ("DUEL") + "!";
+				MainUI.manager.ShowDuelBanner ();
 				Debug.Log ("<color=#FF00B8FF>Duel ahead!</color>");
 				hadTrouble = true;
 			}

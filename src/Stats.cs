@@ -196,15 +196,12 @@ public class Stats : MonoBehaviour {
 			bestLevel = completedLevels;
 			newLevelRecord = true;
 			Debug.Log("<color=teal>NEW Best Level record!</color>", gameObject);
-
-			// The levels score is submitted only on the first SaveStats call of this instance.
-			if (!submittedScores) {
-				Leaderboards.SubmitScore(Leaderboards.levels, completedLevels);
-			}
+			Leaderboards.SubmitScore(Leaderboards.levels, completedLevels);
 		}
 
 		if (killedBandits > mostBanditsKilled) {
 			PlayerPrefs.SetInt(CharDetails.killedBandits, killedBandits * CharDetails.standardSaveMultiplier);
+			mostBanditsKilled = killedBandits;
 			Debug.Log("<color=teal>NEW Killed Bandits record!</color>", gameObject);
 			Leaderboards.SubmitScore(Leaderboards.bandits, killedBandits);
 		}

@@ -25,7 +25,7 @@ public class JobTests1
 		Assert.Equal(150, PlayerPrefs.GetInt(CharDetails.bankBalance) / CharDetails.standardSaveMultiplier);
 		Assert.Equal(1, PlayerPrefs.GetInt("wanted"));
 		Assert.Contains("Store: initialized", p.Log());
-		p.Do("press MainUI.SwitchAudio");
+		PlayerPrefs.SetInt("audio", 1);                  // the tutorial hides the settings: saved as a later run would
 
 		p.Start(tutorialDone: true);
 		p.Do("wait 1");
@@ -168,7 +168,7 @@ public class JobTests1
 		Assert.True(after > before, "$" + before + " then $" + after);
 		Assert.Contains("Got ", p.Log());
 
-		p.Do("press MainUI.ForceGameover");
+		p.Do("press Game.PauseResume", "press MainUI.ForceGameover");
 		Assert.Equal(after, PlayerPrefs.GetInt(CharDetails.bankBalance) / CharDetails.standardSaveMultiplier);
 	}
 
@@ -230,7 +230,8 @@ public class JobTests1
 		PlayerPrefs.SetInt("q0", 5);                      // saved quest: Clear 3 scenarios
 		PlayerPrefs.SetInt("qg0", 3);
 		p.Start();
-		p.Do("press MainUI.StartGame", "wait 0.5", "press Game.PauseResume", "key A");
+		p.Do("press MainUI.StartGame", "wait 0.5", "press Game.PauseResume", "key A", "press btNewQuests");
+		Assert.Contains("no shown button named btNewQuests", p.Log());   // hidden until game over
 		string shown = p.Screen();
 		Assert.Contains("questTexts[0]: Clear 3 scenarios", shown);
 		Assert.Contains("questProgress[0]: 0/3", shown);
@@ -247,7 +248,7 @@ public class JobTests1
 		Assert.Contains("questProgress[0]: 3/3", p.Screen());
 		Assert.Equal(1, PlayerPrefs.GetInt("qd0"));
 
-		p.Do("press MainUI.ForceGameover", "key A", "press btShowVideo.ShowVideo", "ad watch", "wait 1.5");
+		p.Do("press MainUI.ForceGameover", "key A", "press btNewQuests", "ad watch", "wait 1.5");
 		Assert.Contains("New quests sorted", p.Log());
 		Assert.Equal(0, PlayerPrefs.GetInt("qd0"));
 		Assert.NotEqual(Quests(shown), Quests(p.Screen()));
@@ -276,9 +277,9 @@ public class JobTests1
 
 	// Helpers: reading the screen -------------------------------------------------------------
 
-	static string[] Lines(string text) => text.Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
+	internal static string[] Lines(string text) => text.Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
 
-	static string Line(string screen, string name) => Lines(screen).First(l => l.StartsWith(name + ": "));
+	internal static string Line(string screen, string name) => Lines(screen).First(l => l.StartsWith(name + ": "));
 
 	static string Quests(string screen) => string.Join("\n", Lines(screen).Where(l => l.StartsWith("questTexts")));
 
@@ -288,13 +289,13 @@ public class JobTests1
 
 	static string Trigger(Component c) => c.transform.GetChild(0).GetChild(0).GetComponent<Animator>().lastTrigger;
 
-	static Vector3 Tile(Transform t) => new Vector3((float)Math.Round(t.position.x), 0, (float)Math.Round(t.position.z));
+	internal static Vector3 Tile(Transform t) => new Vector3((float)Math.Round(t.position.x), 0, (float)Math.Round(t.position.z));
 
 	static bool Bandit(Transform t) => t.tag == "Enemy";
 
 	static List<Transform> Bandits() => Lv.targetList.Where(t => t != null && Bandit(t)).ToList();
 
-	static List<Transform> Loot() => Lv.lootInScene.Where(l => l != null && l.name != "hat").ToList();
+	internal static List<Transform> Loot() => Lv.lootInScene.Where(l => l != null && l.name != "hat").ToList();
 
 	static void WaitFor(Play p, string logLine)
 	{
@@ -335,7 +336,7 @@ public class JobTests1
 	}
 
 	// Walks the shortest way over free tiles to the goal; true once there.
-	static bool WalkTo(Play p, Vector3 goal) => WalkTo(p, t => t == goal, () => Hero.transform.position == goal);
+	internal static bool WalkTo(Play p, Vector3 goal) => WalkTo(p, t => t == goal, () => Hero.transform.position == goal);
 
 	static bool WalkTo(Play p, Func<Vector3, bool> goal, Func<bool> done)
 	{
@@ -380,7 +381,7 @@ public class JobTests1
 
 	// The way to a later level, module or sight: clears levels (starting the round if needed) until
 	// arrived() holds. The way is not what the calling test checks, so the hero is unhurt from here on.
-	static bool Travel(Play p, Func<bool> arrived)
+	internal static bool Travel(Play p, Func<bool> arrived)
 	{
 		if (!Game.manager.hasStarted) p.Do("press MainUI.StartGame", "wait 0.5");
 		Game.manager.godMode = true;

@@ -38,8 +38,7 @@ public class JobTests2
 	public void WeaponsShop_LockedShowsInfo_GoldUnlocksAndEquips_MoneyAsksTheStore()
 	{
 		using var p = Returning(gold: 4000);
-		p.Do("wait 1", "press MainUI.ShowWeapons",
-			"press Weapons.SetWeaponType 1", "press Weapons.SetWeaponModel 0", "press Weapons.SelectOrPurchaseWeapon");
+		p.Do("wait 1", "press MainUI.ShowWeapons", "press shotgun0");
 		string info = p.Screen();
 		Assert.Contains("weaponNameInfo: Shotgun", info);
 		Assert.Contains("weaponCurrencyPrice: 1500", info);
@@ -49,8 +48,7 @@ public class JobTests2
 		Assert.Contains("Store: purchase of shotgun01 not paid", p.Log());
 		Assert.Equal(0, PlayerPrefs.GetInt("w10"));
 
-		p.Do("press Weapons.SelectOrPurchaseWeapon", "press Weapons.PurchaseWeaponCurrency",
-			"press Weapons.SetUpgrade 4", "press Weapons.SelectOrPurchaseUpgrade", "press Weapons.PurchaseUpgradeCurrency");
+		p.Do("press shotgun0", "press Weapons.PurchaseWeaponCurrency", "press upgrade3", "press Weapons.PurchaseUpgradeCurrency");
 		string shop = p.Screen();
 		foreach (string line in new[] { "moneyCounter: $500", "weaponPower: 2", "weaponRange: 3", "lifeCount: 4" })
 			Assert.Contains(line, shop);
@@ -59,9 +57,9 @@ public class JobTests2
 		Assert.Equal(Position("upgrade3"), Host.Find<Weapons>().upgradeSelector.position);
 
 		// Owned weapons equip at once: the revolver, then the shotgun again, with no info window.
-		p.Do("press Weapons.SetWeaponType 0", "press Weapons.SetWeaponModel 0", "press Weapons.SelectOrPurchaseWeapon");
+		p.Do("press revolver0");
 		Assert.Contains("weaponPower: 1", p.Screen());
-		p.Do("press Weapons.SetWeaponType 1", "press Weapons.SelectOrPurchaseWeapon");
+		p.Do("press shotgun0");
 		shop = p.Screen();
 		Assert.Contains("weaponPower: 2", shop);
 		Assert.DoesNotContain("weaponNameInfo", shop);
@@ -86,8 +84,7 @@ public class JobTests2
 
 		// Next run the revolver is chosen again; the owned trigger equips the shotgun, no window.
 		p.Start();
-		p.Do("press MainUI.ShowWeapons", "press Weapons.SetWeaponType 0", "press Weapons.SetWeaponModel 0",
-			"press Weapons.SelectOrPurchaseWeapon", "press MainUI.HideWeapons", "press MainUI.StartGame", "wait 1");
+		p.Do("press MainUI.ShowWeapons", "press revolver0", "key Escape", "press MainUI.StartGame", "wait 1");
 		p.Log(clear: true);
 		p.Do(toTrigger);
 		string log = p.Log();
@@ -133,7 +130,7 @@ public class JobTests2
 		p.Do("wait 1");
 		Assert.Contains("OnInitialized: PASS", p.Log());
 		Application.platform = RuntimePlatform.IPhonePlayer;
-		try { p.Do("press MainUI.RestorePurchases"); }
+		try { p.Do("press MainUI.SwitchSettings", "press MainUI.RestorePurchases"); }
 		finally { Application.platform = RuntimePlatform.Android; }
 		Assert.Contains("RestorePurchases continuing: True", p.Log());
 
@@ -141,6 +138,10 @@ public class JobTests2
 		Assert.Contains("characterPrice: $1.99", p.Screen());
 		Assert.Contains("Store: purchase of char03 not paid", p.Log());
 		Assert.Equal(0, PlayerPrefs.GetInt("char03"));
+		// No button unlocks for free: what no shown button calls is refused.
+		p.Do("press IAPmanager.Unlock char03", "press IAPmanager.UnlockWeapons 7");
+		Assert.Contains("no shown button calls IAPmanager.Unlock char03", p.Log());
+		Assert.Equal((0, 0), (PlayerPrefs.GetInt("char03"), PlayerPrefs.GetInt("w10")));
 
 		// Gunslinger Jr bought: he and his dual guns unlock, and Gunslingirl (who carries them too) goes on promo.
 		UnityPurchasing.TestReportPurchase("char06");
@@ -169,6 +170,10 @@ public class JobTests2
 		Assert.DoesNotContain("Showing rewarded video", p.Log());
 		Assert.Contains("moneyCounter: $0", p.Screen());
 		Assert.Equal(0, Gold);
+		// Closed, the window gives nothing and the round goes on.
+		p.Do("press btCloseChest");
+		Assert.DoesNotContain("chestTitle", p.Screen());
+		Assert.False(Game.manager.isPaused);
 
 		p.Start();
 		p.Do("press MainUI.StartGame", "wait 1").Do(toChest);
@@ -233,12 +238,12 @@ public class JobTests2
 		// Five shots at the bank's right safe (hard hits), then out through the exit, then give up.
 		p.Do("press MainUI.StartGame", "wait 1").Do(Walk("right", "right")).Do("aim up", "wait 0.5");
 		for (int i = 0; i < 4; i++) p.Do("tap", "wait 0.5");
-		p.Do(Walk("left", "left", "up", "up", "up", "up", "up")).Do("wait 2", "press MainUI.ForceGameover");
+		p.Do(Walk("left", "left", "up", "up", "up", "up", "up")).Do("wait 2", "press Game.PauseResume", "press MainUI.ForceGameover");
 		Assert.Equal(100.0, games.achievements["YOUR_ACHIEVEMENT_ID_10"]);
 		Assert.Equal(1UL, games.eventCounts[Events.clearedLevels]);
 		Assert.Equal(1L, games.scores[Leaderboards.levels]);
 
-		p.Do("press MainUI.ShowAchievements", "press MainUI.ShowLeaderboards");
+		p.Do("press MainUI.GoToMenu", "press MainUI.ShowAchievements", "press MainUI.ShowLeaderboards");
 		string log = p.Log(clear: true);
 		Assert.Contains("YOUR_ACHIEVEMENT_ID_10: 100% unlocked", log);
 		Assert.Contains("LEADERBOARD_LEVELS_ID: 1 (Player)", log);
@@ -253,10 +258,11 @@ public class JobTests2
 	public void Recording_StartPauseStopAndReplay()
 	{
 		using var p = new Play();
-		p.Do("press MainUI.StartRecording", "press MainUI.PauseRecording");
+		// A video shown while recording pauses it (here the double gold after giving up).
+		p.Do("press MainUI.StartRecording", "press MainUI.StartGame", "press Game.PauseResume", "press MainUI.ForceGameover", "press btDoubleGold");
 		Assert.True(Everyplay.IsRecording());
-		// The record button again stops it and shows the replay.
-		p.Do("press MainUI.StartRecording");
+		// Back in the menu, the record button again stops it and shows the replay.
+		p.Do("press MainUI.GoToMenu", "press MainUI.StartRecording");
 		Assert.False(Everyplay.IsRecording());
 		string log = p.Log();
 		string[] steps = { "Everyplay: recording started", "Everyplay: recording paused",
@@ -294,7 +300,8 @@ public class JobTests2
 		Assert.Single(playing, n => n.StartsWith("ricochet0") && "01234".Contains(n[9]));
 
 		// The saloon piano's music (what Piano does on arrival in a saloon).
-		p.Do("press Audio.Play saloonTheme", "wait 29");
+		Audio.manager.Play("saloonTheme");
+		p.Do("wait 29");
 		Assert.Contains("saloonTheme", Playing());
 		Assert.DoesNotContain("Listened to the piano", p.Log());
 		p.Do("wait 2");
@@ -305,7 +312,7 @@ public class JobTests2
 	public void ScenesAndKeys_LoadBackRestartMenuMoneyQuitAndReset()
 	{
 		using var p = new Play();
-		p.Do("press MainUI.Money");
+		p.Do("press MainUI.SwitchSettings", "press MainUI.Money");
 		Assert.Equal(50, Gold);
 
 		p.Do("press MainUI.LoadScene characters");
@@ -314,9 +321,10 @@ public class JobTests2
 		Assert.Contains("moneyCounter: $50", p.Screen());
 
 		// Restart goes to the game or, one time in three, to the deals, whose Escape comes back.
-		for (int i = 0; i < 12 && !p.Log().Contains("Loading scene deals"); i++) p.Do("press MainUI.Restart");
+		for (int i = 0; i < 12 && !p.Log().Contains("Loading scene deals"); i++)
+			p.Do("press MainUI.StartGame", "press Game.PauseResume", "press MainUI.ForceGameover", "press MainUI.Restart");
 		Assert.Contains("Loading scene deals", p.Log(clear: true));
-		p.Do("key Escape", "press MainUI.GoToMenu");
+		p.Do("key Escape", "press MainUI.StartGame", "press Game.PauseResume", "press MainUI.GoToMenu");
 		Assert.Contains("Saving Stats", p.Log());
 		Assert.Contains("tapText: TAP TO START", p.Screen());
 
@@ -324,26 +332,39 @@ public class JobTests2
 		Assert.Contains("Closing application...", p.Log(clear: true));
 		Assert.True(Host.quitRequested);
 
-		p.Do("press MainUI.Reset");
+		p.Do("press MainUI.SwitchSettings", "press MainUI.Reset");
 		Assert.Contains("WIPED SAVE DATA!", p.Log());
 		Assert.Contains("NEW TUTORIAL: tutorial01", p.Log());
 		Assert.Equal(0, PlayerPrefs.GetInt("tutorial"));
 	}
 
 	[Fact]
-	public void SmallParts_DemoCharactersStrikeTheirTarget_CameraFollowsTheHero()
+	public void SmallParts_DemoCharactersStrikeTheirTarget_CameraFollowsTheHero_AchievementsUnlockOnSwitching()
 	{
 		using var p = Returning(gold: 0);
+		PlayerPrefs.SetInt("chosenChar", 2);              // Katie, for whom a money bag is counterfeit
+		p.Start();
 		Assert.Contains("Demo character: demoChar", p.Log());
 		p.Do("press MainUI.StartGame", "wait 2");
 		// The knife thrower breaks the cactus next to him (a target: its BusyTile lists it).
 		Assert.Contains("Enemy attacked cactus", p.Log());
 
-		p.Do(Walk("up", "up", "left", "left")).Do("wait 2");
+		// The gold chest's window switches on: its UnlockAchievement unlocks.
+		p.Do(Walk("up", "right", "right", "up", "right", "right")).Do("wait 2");
+		Assert.Contains("Achievement: Found a gold chest", p.Log());
 		Vector3 hero = Character.controller.transform.position;
-		Assert.Equal(new Vector3(-2, 0, 2), hero);
+		Assert.Equal(new Vector3(3, 0, 2), hero);
 		Vector3 camera = Host.Find<Camera>().transform.position;
 		Assert.Equal(hero.x, camera.x, 1);
 		Assert.Equal(hero.z - 5, camera.z, 1);
+
+		// A money bag taken switches off: counterfeit, for Katie.
+		p.Do("press btCloseChest");
+		Assert.True(JobTests1.Travel(p, () => JobTests1.Loot().Any(l => l.name == "moneyBag")));
+		Transform bag = JobTests1.Loot().First(l => l.name == "moneyBag");
+		Assert.True(JobTests1.WalkTo(p, JobTests1.Tile(bag)), "money bag not reached");
+		p.Do("wait 0.5");
+		Assert.Contains("Achievement: Counterfeit money", p.Log());
+		Assert.Equal(100.0, PlayGamesPlatform.Instance.achievements["YOUR_ACHIEVEMENT_ID_COUNTERFEIT_MONEY"]);
 	}
 }

@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using GooglePlayGames;
 using StandIn;
 using Xunit;
 
@@ -116,7 +117,7 @@ public class RuleTests
 		Stats.manager.ChangeBalance();      // only refreshes
 		Assert.Equal("$220", Shown(p, "moneyCounter"));
 		p.Log(clear: true);
-		p.Do("press MainUI.ForceGameover");
+		p.Do("press Game.PauseResume", "press MainUI.ForceGameover");
 		string log = p.Log(clear: true);
 		Assert.Contains("currency_economy {source: 50}", log);
 		Assert.Contains("currency_economy {sink: 30}", log);
@@ -146,14 +147,19 @@ public class RuleTests
 
 		stats.completedLevels = 4;
 		stats.killedBandits = 6;
-		p.Do("press MainUI.ForceGameover"); // the save at game over
+		p.Do("press Game.PauseResume", "press MainUI.ForceGameover"); // the save at game over
 		log = p.Log(clear: true);
 		Assert.Equal(4 * m, PlayerPrefs.GetInt(CharDetails.bestLevel));
-		Assert.DoesNotContain("submitted to " + Leaderboards.levels, log);   // submitted on the first save only
+		Assert.Contains("Score 4 submitted to " + Leaderboards.levels, log);   // each new record goes out
 		Assert.Equal(6 * m, PlayerPrefs.GetInt(CharDetails.killedBandits));
 		Assert.Contains("Score 6 submitted to " + Leaderboards.bandits, log);
 		Assert.Equal(11, PlayerPrefs.GetInt("ltLevels"));
 		Assert.Equal(16, PlayerPrefs.GetInt("ltBandits"));
+
+		p.Do("press MainUI.GoToMenu");      // a later save of the same round: no record is new
+		log = p.Log();
+		Assert.DoesNotContain("record!", log);
+		Assert.DoesNotContain("submitted", log);
 	}
 
 	// ------------------------------------------------------------------ Stats.ShowStats: the big comment
@@ -171,7 +177,7 @@ public class RuleTests
 		p.Do("press MainUI.StartGame");
 		Stats.manager.killedBandits = bandits;
 		Stats.manager.killedInnocents = innocents;
-		p.Do("press MainUI.ForceGameover");
+		p.Do("press Game.PauseResume", "press MainUI.ForceGameover");
 		string note = Shown(p, "statsNote");
 		Assert.StartsWith("The " + CharDetails.names[chosenChar] + " killed <color=#FF4C4CFF>" + counts + "</color>", note);
 		Assert.EndsWith(". The " + verdict, note);
@@ -301,6 +307,20 @@ public class RuleTests
 		p.Do("wait 0.1");
 		Assert.NotNull(Level.manager.gift);     // the timer ran out: the gift shows again
 		Assert.True(Game.manager.isGiftAvailable());
+	}
+
+	// ------------------------------------------------------------------ Audio: the music-lover timer
+
+	[Fact]
+	public void MusicStoppedBefore30SecondsGivesNoMusicLover()
+	{
+		using var p = new Play();
+		Audio.manager.Play("saloonTheme");  // as the saloon's piano starts it
+		p.Do("wait 6");
+		Audio.manager.Stop("saloonTheme");  // as the piano, the musician or the next level stops it
+		p.Do("wait 30");
+		Assert.DoesNotContain("Listened to the piano", p.Log());
+		Assert.DoesNotContain("ACHIEVEMENT_MUSIC_LOVER_ID", PlayGamesPlatform.Instance.achievements.Keys);
 	}
 
 	// ------------------------------------------------------------------ ObjectPool

@@ -133,6 +133,13 @@ namespace StandIn
 		}
 		public static void PressKey(KeyCode key) { nextKeys.Add(key); }
 
+		// A click on a UI button runs its onClick calls; an exception is logged as the engine's event system does.
+		public static void Click(UnityEngine.UI.Button button)
+		{
+			try { button.onClick.Invoke(); }
+			catch (TargetInvocationException e) { Exception(e.InnerException ?? e, button.name + " onClick"); }
+		}
+
 		public static void MakePrefab(GameObject go) { go.template = true; Refresh(go); }
 
 		public static List<GameObject> Objects() => objects.FindAll(go => !go.destroyed && !go.InTemplate);

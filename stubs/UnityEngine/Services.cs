@@ -157,5 +157,3 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(int sceneBuildIndex) => Host.QueueLoad(sceneBuildIndex);
 	}
 }
-
-namespace UnityEngine.Events { }
