@@ -220,9 +220,8 @@ public static class Gameplay
 		ui.panelQuests = Builder.Make("panelQuests", papers.transform);
 		Builder.Add<Animation>(ui.panelQuests);
 		Video("btNewQuests", ui.panelQuests.transform).newQuests = true;
-		// The papers shown while paused and after game over: turn the page, give up, back to the menu.
+		// The papers shown while paused and after game over: turn the page, back to the menu.
 		Btn("btPageTurn", ui.panelQuests.transform, ui, "SwitchQuestAndStats");
-		Btn("btGiveUpRound", ui.panelQuests.transform, ui, "ForceGameover");
 		Btn("btHome", ui.panelQuests.transform, ui, "GoToMenu", 0);
 		ui.panelStats = Builder.Make("panelStats", papers.transform);
 		Builder.Add<Animation>(ui.panelStats);
@@ -234,14 +233,18 @@ public static class Gameplay
 		Video("btDoubleGold", sp).doubleGold = true;
 		ui.bigRestartButton = Btn("bigRestartButton", sp, ui, "Restart").gameObject;
 		ui.miniRestartButton = Btn("miniRestartButton", sp, ui, "Restart").gameObject;
-		GameObject wantedPanel = Builder.Make("panelWanted", papers.transform);
-		Builder.Add<Animation>(wantedPanel);
-		ui.panelWanted = wantedPanel;
-		Wanted wanted = Builder.Add<Wanted>(wantedPanel);
-		Put(wanted, wantedPanel.transform, "wantedName", "wantedDescription", "wantedBounty", "body", "hat", "scrape");
+		// The poster shown on the menu and in the round (Wanted); the wanted page, which the game
+		// shows only while paused, holds the give-up of the round being played.
+		GameObject wantedPoster = Builder.Make("wantedPoster", papers.transform);
+		Wanted wanted = Builder.Add<Wanted>(wantedPoster);
+		Put(wanted, wantedPoster.transform, "wantedName", "wantedDescription", "wantedBounty", "body", "hat", "scrape");
 		wanted.scrape.enabled = false;
+		ui.panelWanted = Builder.Make("panelWanted", papers.transform);
+		Builder.Add<Animation>(ui.panelWanted);
+		Btn("btGiveUpRound", ui.panelWanted.transform, ui, "ForceGameover");
 		ui.panelQuests.SetActive(false);
 		ui.panelStats.SetActive(false);
+		ui.panelWanted.SetActive(false);
 
 		// Windows and rewards.
 		ui.windowTutorial01 = Inactive(Txt("windowTutorial01", c).gameObject);

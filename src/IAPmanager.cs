@@ -316,6 +316,11 @@ public class IAPmanager : MonoBehaviour, IStoreListener
     public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
     {
         Debug.Log(string.Format("OnPurchaseFailed: FAIL. Product: '{0}', PurchaseFailureReason: {1}", product.definition.storeSpecificId, failureReason));
+        isPromo = false;
+        isCharacter = false;
+        isWeapon = false;
+        isUpgrade = false;
+        isHorse = false;
     }
 
     int startedGames; // IAP

@@ -221,6 +221,11 @@ public class JobTests1
 		p.Do("key A", "swipe up", "wait 0.2");
 		Assert.DoesNotContain("Showing", p.Log());
 		Assert.Equal(Vector3.forward, Hero.transform.position);
+
+		// The give-up is on the page shown only while paused, not after game over.
+		p.Do("press Game.PauseResume", "press btGiveUpRound");
+		Assert.Contains("GAME OVER!", p.Log());
+		Assert.DoesNotContain("button: btGiveUpRound", p.Screen());
 	}
 
 	[Fact]

@@ -11,12 +11,12 @@ using Xunit;
 public class JobTests2
 {
 	// Swipes with a pause after each, so that every step ends before the next one.
-	static string[] Walk(params string[] directions) =>
+	internal static string[] Walk(params string[] directions) =>
 		directions.SelectMany(d => new[] { "swipe " + d, "wait 0.5" }).ToArray();
 
 	// A returning player: the save holds `gold` and the bank gift was just taken, so the round
 	// starts at the first station (station01: purchase triggers, demo characters, gold chest).
-	static Play Returning(int gold)
+	internal static Play Returning(int gold)
 	{
 		var p = new Play();
 		PlayerPrefs.SetInt(CharDetails.bankBalance, gold * CharDetails.standardSaveMultiplier);

@@ -223,6 +223,18 @@ public class RuleTests
 		Assert.Equal(started && product.Contains("char"), p.Log().Contains("Character purchased: " + product.Replace("promo_", "")));
 	}
 
+	[Fact]
+	public void UnpaidInLevelPurchaseIsNotGrantedByALaterGoldPurchase()
+	{
+		using var p = JobTests2.Returning(gold: 600);
+		p.Do("press MainUI.StartGame", "wait 1").Do(JobTests2.Walk("up", "up", "up", "left", "left", "up"));
+		p.Do("press btBuyMoney");                            // the shotgun trigger's window: the store answers unpaid
+		Assert.Contains("Store: purchase of shotgun01 not paid", p.Log());
+		p.Do("press Game.PauseResume", "press btHome", "wait 1", "press btCharacters", "wait 1", "press slot3", "press btBuyCurrency");
+		Assert.Equal((1, 0), (PlayerPrefs.GetInt("char03"), PlayerPrefs.GetInt("w10")));
+		Assert.DoesNotContain("Weapon purchased", p.Log());
+	}
+
 	// ------------------------------------------------------------------ Wanted: draw and reload
 
 	static (int name, int last, int crime, int bounty) Poster() =>
