@@ -194,12 +194,13 @@ public class Animal : MonoBehaviour
 
 		// Cows never lose life; a hit only plays their sound.
 		if (!cow) {
+			// Only a living animal can die, so a hit on a body counts and sounds nothing again.
 			if (this.lifeCount > 0) {
 				this.lifeCount -= damageAmount;
-			}
 
-			if (lifeCount <= 0) {
-				Die();
+				if (lifeCount <= 0) {
+					Die();
+				}
 			}
 		} else {
 			Audio.manager.Play(deathSound);

@@ -25,12 +25,13 @@ public class Audio : MonoBehaviour
     private AudioSource clipToFade;
     public void Play(string audioClipName)
     {
-        // Starting the saloon theme resets the listening timer; every call starts another
-        // MusicTimer coroutine.
+        // Starting the saloon theme resets the listening timer and replaces a MusicTimer still
+        // counting, so only one timer raises musicTime.
         if (audioClipName == "saloonTheme") {
             musicTime = 0;
             musicPlaying = true;
-            StartCoroutine(MusicTimer());
+            StopCoroutine("MusicTimer");
+            StartCoroutine("MusicTimer");
         }
         if (audioClipName == "fart") {
             audioClipName = "fart0" + Random.Range(1, 4);

@@ -17,11 +17,11 @@ public class Dancer : MonoBehaviour {
 
 	/// <summary>
 	/// Start is called again on re-enable to resume dancing, which also adds this dancer to the
-	/// level list again.
+	/// level list again; the first enable leaves it to the engine's own Start.
 	/// </summary>
 	void OnEnable () {
 		GameEvents.pianoStopped += StopDancing;
-		if(canDance) {
+		if(canDance && wasDisabled) {
 			Start ();
 		}
 	}

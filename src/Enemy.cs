@@ -106,13 +106,9 @@ public class Enemy : MonoBehaviour
         spawner = transform.parent.gameObject;
         character = Character.controller;
         level = Level.manager;
-        // Police count toward enemyCount only when karma is at least 5, the same point at which
-        // SetEnemyModel turns every enemy into police. Die and Exit subtract one per enemy
-        // whatever the police flag.
-        if (!police)
-            level.enemyCount += 1;
-        if ( (police) && (level.karma >= 5) )
-            level.enemyCount += 1;
+        // Every enemy counts toward enemyCount, police or not, as Die and Exit subtract one per
+        // enemy whatever the police flag.
+        level.enemyCount += 1;
         if (level.duel)
             dueller = true;
         currentEnemyTile = transform.position;
@@ -705,7 +701,7 @@ public class Enemy : MonoBehaviour
         {
             finalDirection = smartDirection();
         }
-        if (direction == 1)
+        if (finalDirection == 1)
         {
             positionToMove = moveRight;
             if (currentEnemyTile.x < character.currentPlayerTile.x)
@@ -713,7 +709,7 @@ public class Enemy : MonoBehaviour
                 positionToMove = moveLeft;
             }
         }
-        if (direction == 2)
+        if (finalDirection == 2)
         {
             positionToMove = moveLeft;
             if (currentEnemyTile.x > character.currentPlayerTile.x)
@@ -721,7 +717,7 @@ public class Enemy : MonoBehaviour
                 positionToMove = moveRight;
             }
         }
-        if(direction == 3)
+        if(finalDirection == 3)
         {
             positionToMove = moveFront;
             if (currentEnemyTile.z < character.currentPlayerTile.z)
@@ -729,7 +725,7 @@ public class Enemy : MonoBehaviour
                 positionToMove = moveBack;
             }
         }
-        if(direction == 4)
+        if(finalDirection == 4)
         {
             positionToMove = moveBack;
             if (currentEnemyTile.z > character.currentPlayerTile.z)
@@ -1068,14 +1064,14 @@ public class Enemy : MonoBehaviour
                     break;
                 case "HorseTrap":
                     // Riders are ignored. After the 0.5 s snort, the enemy is kicked only if it
-                    // still stands on the trap tile.
+                    // still stands on the trap tile and is still alive.
                     if (!hasHorse)
                     {
                         Audio.manager.Play("horseSnort");
                         yield return new WaitForSeconds(0.5f);
                         Transform horse = trap.parent;
                         horse.GetChild(0).GetComponent<Animator>().SetTrigger("kick");
-                        if (trap.position == currentEnemyTile)
+                        if ((trap.position == currentEnemyTile) && (lifeCount > 0))
                         {
                             wasTrapped = true;
                             TakeDamage(2);

@@ -31,12 +31,9 @@ public static class LanguageDictionary
         // would rebuild the table each time.
         if (!isLanguageSet)
         {			
-			// The test reads the device language, not the argument. When the device is English,
-			// Spanish or Portuguese, the argument passes through unchanged. For example, a Spanish
-			// device with SystemLanguage.French passed in keeps French, matches no block below,
-			// and leaves the table empty, so every lookup returns its key. On a device in any
-			// other language the argument is ignored and English is used.
-			if(Application.systemLanguage != SystemLanguage.English && Application.systemLanguage != SystemLanguage.Spanish && Application.systemLanguage != SystemLanguage.Portuguese)
+			// English, Spanish and Portuguese pass through unchanged; any other language is
+			// replaced by English.
+			if(language != SystemLanguage.English && language != SystemLanguage.Spanish && language != SystemLanguage.Portuguese)
 			{
 				// Forces the English block, so players on other device languages see English text.
 				language = SystemLanguage.English;

@@ -137,6 +137,7 @@ public class Level : MonoBehaviour {
 
 	float backgroundChangeDelay = 0f;
 	float lightChangeDelay = 0f;
+	Coroutine backgroundFade, lightFade;
 
 	void Awake () {
 		manager = this;
@@ -643,12 +644,22 @@ public class Level : MonoBehaviour {
 	}
 
 	public void ChangeScenarioColor (int themeColor = 0, bool changeFast = false) {
+		// A fade still running from an earlier call is stopped first, so it cannot pull toward
+		// its old colour or intensity against the new one.
+		if (backgroundFade != null) {
+			StopCoroutine (backgroundFade);
+			backgroundChangeDelay = 0f;
+		}
 		if (!Character.controller.isInside) {
-			StartCoroutine (ChangeBackgroundColor(themeColor, changeFast));
-			StartCoroutine (ChangeLightIntensity(themeColor));
+			if (lightFade != null) {
+				StopCoroutine (lightFade);
+				lightChangeDelay = 0f;
+			}
+			backgroundFade = StartCoroutine (ChangeBackgroundColor(themeColor, changeFast));
+			lightFade = StartCoroutine (ChangeLightIntensity(themeColor));
 		}
 		else  {
-			StartCoroutine (ChangeBackgroundColor (themeColor, changeFast));
+			backgroundFade = StartCoroutine (ChangeBackgroundColor (themeColor, changeFast));
 		}
 
 		if (isDark || isNight) {
@@ -741,9 +752,11 @@ public class Level : MonoBehaviour {
 	public IEnumerator OpenGates () {
 		GameEvents.ClearLevel();
 		// The eagle flies on levels 1, 4, 7 and so on. A flight due on a dark or night level is
-		// skipped and not rescheduled.
-		if (levelCount == nextEagleFlight && isEagleAvailable) {
-			StartCoroutine (Eagle.controller.Fly ());
+		// skipped, and the next one is still due three levels later.
+		if (levelCount == nextEagleFlight) {
+			if (isEagleAvailable) {
+				StartCoroutine (Eagle.controller.Fly ());
+			}
 			nextEagleFlight += 3;
 		}
 		yield return new WaitForSeconds (0.5f);

@@ -222,6 +222,8 @@ public class MainUI : MonoBehaviour {
 	public void ShowLeaderboards () {
 		if (PlayGamesPlatform.Instance.IsAuthenticated()) {
 			isAuthenticated = true;
+		} else {
+			isAuthenticated = false;
 		}
 		if (isAuthenticated) {
 			Social.ShowLeaderboardUI();
@@ -323,14 +325,15 @@ public class MainUI : MonoBehaviour {
 
 		}
 
-		// Escape closes the topmost menu layer in this order: settings, weapon info, weapons; only
-		// with none open does it quit.
+		// Escape closes the topmost menu layer in this order: settings, weapon or upgrade info,
+		// weapons; only with none open does it quit.
 		if (!Game.manager.hasStarted) {
 			if (Input.GetKeyDown(KeyCode.Escape)) {
 				if (isShowingSettings) {
 					HideSettings();
 				} else if (isShowingWeaponInfo) {
 					HideWeaponInfo();
+					HideUpgradeInfo();
 				} else if (isShowingWeapons) {
 					HideWeapons();
 				} else {
@@ -744,6 +747,7 @@ public class MainUI : MonoBehaviour {
 			papers.GetComponent<Animation>().Play("ShowStats");
 			Audio.manager.Play("pageTurn");
 			Debug.Log("<color=cyan>Showing Stats</color>", gameObject);
+			showingQuests = false;
 			currentPaper = 2;
 		}
 	}

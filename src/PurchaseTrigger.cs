@@ -99,9 +99,9 @@ public class PurchaseTrigger : MonoBehaviour
         }
 
         // this changes the actual purchase trigger color
-        if (Level.manager.lastPurchaseTrigger.GetComponent<SpriteRenderer>() != null)
+        if (transform.GetChild(0).GetComponent<SpriteRenderer>() != null)
         {
-            Level.manager.lastPurchaseTrigger.GetComponent<SpriteRenderer>().color = Color.grey;
+            transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.grey;
         }
     }
 

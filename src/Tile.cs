@@ -26,7 +26,7 @@ public class Tile : MonoBehaviour {
 
 	void OnDrawGizmos () {
 		// Draws cube in the middle of each tile in the scene editor
-		if (!typeA) {
+		if (typeA) {
 			Gizmos.color = GizmoManager.darkTile;
 		}
 			

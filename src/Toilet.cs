@@ -61,11 +61,13 @@ public class Toilet : MonoBehaviour {
 			}
 
 			canFart = true;
+			// The first delay and the repeat interval are each picked once, between 3 and 5 seconds.
+			InvokeRepeating("Fart", Random.Range(3f, 5f), Random.Range(3f, 5f)); 
 		} else {
 			Destroy(characterSpawn);
+			canFart = false;
+			CancelInvoke("Fart");
 		}
-		// The first delay and the repeat interval are each picked once, between 3 and 5 seconds.
-		InvokeRepeating("Fart", Random.Range(3f, 5f), Random.Range(3f, 5f)); 
 	}
 	
 

@@ -70,6 +70,10 @@ public class btShowVideo : MonoBehaviour {
 			// On a completed video this grants the reward, loads the next video and deactivates
 			// the button so it cannot be used again.
 			HZIncentivizedAd.AdDisplayListener show_listener = delegate(string adState, string adTag) {
+				// The recording paused for the ad goes on once the ad is finished or closed.
+				if (Everyplay.IsRecording()) {
+					Everyplay.ResumeRecording();
+				}
 				if (adState.Equals("incentivized_result_complete")) {
 					if (doubleGold) {
 						Debug.Log("Video reward: double gold");

@@ -39,6 +39,15 @@ public static class Everyplay
 		UnityEngine.Debug.Log("Everyplay: recording paused");
 	}
 
+	public static void ResumeRecording () {
+		if (!paused) {
+			UnityEngine.Debug.Log("Everyplay: not paused, nothing to resume");
+			return;
+		}
+		paused = false;
+		UnityEngine.Debug.Log("Everyplay: recording resumed");
+	}
+
 	public static void PlayLastRecording () {
 		UnityEngine.Debug.Log(hasLastRecording ? "Everyplay: playing the last recording" : "Everyplay: no recording to play");
 	}

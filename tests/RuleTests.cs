@@ -50,6 +50,17 @@ public class RuleTests
 		return enemy;
 	}
 
+	// A live copy of a prop that a module prefab holds (named as the builder names it), put in
+	// the module in play at that place, as the level's own copy of the module would bring it.
+	static Transform Copy(Transform module, string name, Vector3 place)
+	{
+		Transform prop = Enumerable.Range(0, module.childCount).Select(module.GetChild).First(t => t.name == name);
+		Transform copy = UnityEngine.Object.Instantiate(prop);
+		copy.parent = Level.manager.lastModule;
+		copy.position = place;
+		return copy;
+	}
+
 	// ------------------------------------------------------------------ Level.isTileFree
 
 	[Theory]
@@ -102,6 +113,38 @@ public class RuleTests
 		Assert.Equal(Tile(1, 1), Character.controller.currentPlayerTile);
 		p.Do("wait 0.6");   // next tick: 2 apart in x (across x = 0), 1 in z, so it steps along x
 		Assert.Equal(Tile(0, 2), enemy.currentEnemyTile);
+	}
+
+	[Fact]
+	public void EnemyShotDuringTheHorsesSnortIsNotKickedToDeathAgain()
+	{
+		using var p = new Play();
+		p.Do("press MainUI.StartGame", "wait 0.5");
+		Copy(Level.manager.ranchModules[0], "horse", Tile(-1, 4));   // its trap is the tile on its right
+		Enemy enemy = SpawnDueller(p, 0, 5);
+		for (int i = 0; i < 40 && enemy.currentEnemyTile != Tile(0, 4); i++) p.Do("wait 0.05");
+		Assert.Equal(Tile(0, 4), enemy.currentEnemyTile);   // on the trap: the horse snorts
+		p.Do("tap", "wait 1");                              // the hero's shot kills it before the kick
+		Assert.Equal(0, enemy.lifeCount);
+		Assert.DoesNotContain("Enemy got kicked by a horse!", p.Log());
+		Assert.Equal(0, Level.manager.enemyCount);
+	}
+
+	// ------------------------------------------------------------------ Animals and dancers
+
+	[Fact]
+	public void AnimalShotAgainAfterDeathIsNotCountedAgain_DancerJoinsTheDancersOnce()
+	{
+		using var p = new Play();
+		p.Do("press MainUI.StartGame", "wait 0.5");
+		Transform chicken = Copy(Level.manager.ranchModules[0], "chicken", Tile(2, 2));
+		Copy(Level.manager.cityModules[0], "dancer", Tile(-2, 2));
+		p.Do("wait 0.1");
+		Character hero = Character.controller;
+		hero.Hit(chicken, hero.transform);   // the kill
+		hero.Hit(chicken, hero.transform);   // another shot at the body
+		Assert.Equal(1UL, PlayGamesPlatform.Instance.eventCounts[Events.killedChicken]);
+		Assert.Single(Level.manager.dancers);
 	}
 
 	// ------------------------------------------------------------------ Stats: balance and records

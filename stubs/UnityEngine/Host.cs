@@ -241,6 +241,11 @@ namespace StandIn
 			invokes.Add(new Inv { target = mb, method = method, due = now + time, rate = rate });
 		}
 
+		internal static void CancelInvokes(MonoBehaviour mb, string method)
+		{
+			invokes.RemoveAll(inv => inv.target == mb && inv.method == method);
+		}
+
 		static void FireInvokes()
 		{
 			var due = new List<Inv>();
@@ -283,6 +288,12 @@ namespace StandIn
 		{
 			foreach (Coroutine co in coroutines) if (co.owner == mb && co.methodName == methodName) co.done = true;
 			coroutines.RemoveAll(co => co.done);
+		}
+
+		internal static void StopCoroutine(Coroutine co)
+		{
+			co.done = true;
+			coroutines.Remove(co);
 		}
 
 		static void Advance(Coroutine co)

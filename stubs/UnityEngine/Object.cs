@@ -69,9 +69,11 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time, -1f);
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.AddInvoke(this, methodName, time, repeatRate);
+		public void CancelInvoke(string methodName) => Host.CancelInvokes(this, methodName);
 		public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine, null);
 		public Coroutine StartCoroutine(string methodName) => Host.StartCoroutine(this, null, methodName);
 		public void StopCoroutine(string methodName) => Host.StopCoroutines(this, methodName);
+		public void StopCoroutine(Coroutine routine) => Host.StopCoroutine(routine);
 	}
 
 	public class YieldInstruction { }
