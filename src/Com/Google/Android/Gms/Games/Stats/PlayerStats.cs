@@ -1,16 +1,28 @@
 namespace Com.Google.Android.Gms.Games.Stats
 {
 	/// <summary>
-	/// C# view of the Play Games stats API; loadPlayerStats returns a pending result for the given
-	/// client.
+	/// Per-player stats from Play Games, such as session length, churn and spend estimates.
 	/// </summary>
-	public interface Stats
+	public interface PlayerStats
 	{
-		Com.Google.Android.Gms.Common.Api.PendingResult<Stats_LoadPlayerStatsResultObject> loadPlayerStats(Com.Google.Android.Gms.Common.Api.GoogleApiClient arg_GoogleApiClient_1, bool arg_bool_2);
-	}
+		float getAverageSessionLength();
 
-	public interface Stats_LoadPlayerStatsResult : Com.Google.Android.Gms.Common.Api.Result
-	{
-		PlayerStats getPlayerStats();
+		float getChurnProbability();
+
+		int getDaysSinceLastPlayed();
+
+		int getNumberOfPurchases();
+
+		int getNumberOfSessions();
+
+		float getSessionPercentile();
+
+		float getSpendPercentile();
+
+		float getSpendProbability();
+
+		float getHighSpenderProbability();
+
+		float getTotalSpendNext28Days();
 	}
 }
