@@ -96,19 +96,19 @@ public class Civilian : MonoBehaviour {
 		bang = transform.GetChild (1);
 		alertSign = transform.GetChild (2).gameObject;
 		alertSign.transform.eulerAngles = Vector3.zero;
-		int random = Random.Range (0, 2);
+		int chanceOfWanted = Random.Range (0, 2);
 
 		// At most one wanted per level, never on the checkpoint level, and at least three levels
 		// after the last wanted one, e.g. last 4 means level 7 or later.
-		if(random == 1 && level.wanted == 0 && !immortal && Stats.manager.wantedPosters == 0 
+		if(chanceOfWanted == 1 && level.wanted == 0 && !immortal && Stats.manager.wantedPosters == 0 
 			&& level.levelCount != level.lastCheckpoint && level.levelCount != level.lastWantedLevel 
 			&& level.levelCount > level.lastWantedLevel + 2 && !banker) {
 			wanted = true;
 			level.wanted = 1;
 			level.lastWantedLevel = level.levelCount;
 		} else {
-			int random2 = Random.Range (0, 3);
-			if(random2 == 0 && !banker) {
+			int chanceOfFemale = Random.Range (0, 3);
+			if(chanceOfFemale == 0 && !banker) {
 				meshNumber = 1;
 				female = true;
 			}
@@ -162,8 +162,8 @@ public class Civilian : MonoBehaviour {
 			bodyColor = pool.clothMaterial [wantedInfo.bodyNumber];
 		} else {
 			lifeCount = 1;
-			int random2 = Random.Range (0, 2);
-			if(random2 == 0) {
+			int chanceOfNoHat = Random.Range (0, 2);
+			if(chanceOfNoHat == 0) {
 				hat.gameObject.SetActive (false);
 			}
 
@@ -238,7 +238,7 @@ public class Civilian : MonoBehaviour {
 	void NextMove() {
 		// Steps stop while paused, before start, after death, or while the object is inactive.
 		if(Game.manager.hasStarted && !Game.manager.isPaused && lifeCount > 0 && gameObject.activeSelf) {
-			int random1 = Random.Range (1, 5);
+			int direction = Random.Range (1, 5);
 			Vector3 walkerPosition = Character.controller.currentPlayerTile;
 
 			if(alert && wanted) {
@@ -262,16 +262,16 @@ public class Civilian : MonoBehaviour {
 				// 2 - esquerda
 				// 3 - frente
 				// 4 - tras
-				if(random1 == 1) {
+				if(direction == 1) {
 					randomDirection = moveRight;
 					StartCoroutine (Rotate (rotateRight));
-				} else if(random1 == 2) {
+				} else if(direction == 2) {
 					randomDirection = moveLeft;
 					StartCoroutine (Rotate (rotateLeft));
-				} else if(random1 == 3) {
+				} else if(direction == 3) {
 					randomDirection = moveFront;
 					StartCoroutine (Rotate (rotateFront));
-				} else if(random1 == 4) {
+				} else if(direction == 4) {
 					randomDirection = moveBack;
 					StartCoroutine (Rotate (rotateBack));
 				}
@@ -356,13 +356,13 @@ public class Civilian : MonoBehaviour {
 				anim.runtimeAnimatorController = animatorController [1];
 			}
 
-			Transform blood = null;
+			Transform bloodParent = null;
 
 			if(isInside) {
-				blood = Level.manager.currentInterior;
+				bloodParent = Level.manager.currentInterior;
 			}
 
-			Level.manager.DropBlood (currentCivilianTile, 1, blood);
+			Level.manager.DropBlood (currentCivilianTile, 1, bloodParent);
 
 			// Life is only reduced while positive, so further hits don't push it lower.
 			if(lifeCount > 0) {
@@ -421,8 +421,8 @@ public class Civilian : MonoBehaviour {
 			// Only civilians within 6 tiles of the player along z may cry, with a one-in-three
 			// chance.
 			if(Mathf.Abs (Character.controller.currentPlayerTile.z - currentCivilianTile.z) < 6) {
-				int random = Random.Range (0, 3);
-				if(canCry && random == 0) {
+				int chanceOfCrying = Random.Range (0, 3);
+				if(canCry && chanceOfCrying == 0) {
 					Invoke ("Cry", Random.Range (0.1f, 0.75f));
 					canCry = false;
 				}

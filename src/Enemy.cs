@@ -229,15 +229,15 @@ public class Enemy : MonoBehaviour
             weaponType = 0;
             // Outside, type 2 comes up 1 time in 3. Past checkpoint 2, a further 1 in 5 roll sets
             // type 1, which can also replace type 2.
-            int chancesOfShotgun = Random.Range(0, 3);
-            if (chancesOfShotgun == 0)
+            int chancesOfMelee = Random.Range(0, 3);
+            if (chancesOfMelee == 0)
             {
                 weaponType = 2;
             }
             if (level.checkpointLevel > 2)
             {
-                int chancesOfRifle = Random.Range(0, 5);
-                if (chancesOfRifle == 0)
+                int chancesOfShotgun = Random.Range(0, 5);
+                if (chancesOfShotgun == 0)
                 {
                     weaponType = 1;
                 }
