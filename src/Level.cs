@@ -178,13 +178,13 @@ public class Level : MonoBehaviour {
 			// divided by it when read back below, so both places must use the same multiplier.
 			// With a multiplier of 7 and checkpointLevel 2, this stores 21, which reads back as 3.
 			PlayerPrefs.SetInt (CharDetails.checkpointLevel, (checkpointLevel + 1) * CharDetails.checkpointSaveMultiplier);
-			int lastCheckpointNumber = Random.Range (0, checkpointModules.Length);
+			int newCheckpointModule = Random.Range (0, checkpointModules.Length);
 			// This re-rolls until the pick differs from the last checkpoint module, so it only
 			// finishes when there are at least two checkpoint modules.
-			while (lastCheckpointNumber == lastCheckpointModule) {
-				lastCheckpointNumber = Random.Range (0, checkpointModules.Length);
+			while (newCheckpointModule == lastCheckpointModule) {
+				newCheckpointModule = Random.Range (0, checkpointModules.Length);
 			}
-			PlayerPrefs.SetInt ("CptTh", lastCheckpointNumber);
+			PlayerPrefs.SetInt ("CptTh", newCheckpointModule);
 			Stats.manager.checkpointsReached++;
 			Debug.Log ("Arrived on a new checkpoint!");
 		}
@@ -218,7 +218,7 @@ public class Level : MonoBehaviour {
 	}
 
 	public void NewTutorial () {
-		int tutorialCorrected = Character.controller.shots;
+		int shotsToComplete = Character.controller.shots;
 		int stepsToComplete = Character.controller.steps;
 		// No event is sent before the first tutorial module. The event is named after the step
 		// just finished, because tutorialLevel is incremented further down.
@@ -226,7 +226,7 @@ public class Level : MonoBehaviour {
 			string tutorialMessage = "tutorial_step0" + tutorialLevel;
 			Analytics.CustomEvent (tutorialMessage, new Dictionary<string, object> () {
 				{"steps", stepsToComplete},
-				{"shots", tutorialCorrected}
+				{"shots", shotsToComplete}
 			});
 			Debug.Log ("Coletando progresso de tutorial: " + tutorialMessage);
 		}
@@ -292,19 +292,18 @@ public class Level : MonoBehaviour {
 		// 0 the event reuses the last tutorial step name, with tutorialLevel at 3.
 		if (wasTutorial && levelCount < 6) {
 			PlayerPrefs.SetInt ("tutorial", 1);
-			string lastTutorial = string.Empty;
-			lastTutorial = "tutorial_post0" + levelCount;
+			string tutorialMessage = "tutorial_post0" + levelCount;
 			if (levelCount == 0) {
-				lastTutorial = "tutorial_step0" + tutorialLevel;
+				tutorialMessage = "tutorial_step0" + tutorialLevel;
 			}
-			int tutorialCorrected = Character.controller.shots;
+			int shotsToComplete = Character.controller.shots;
 			int stepsToComplete = Character.controller.steps;
 
-			Analytics.CustomEvent (lastTutorial, new Dictionary<string, object> () {
+			Analytics.CustomEvent (tutorialMessage, new Dictionary<string, object> () {
 				{"steps", stepsToComplete},
-				{"shots", tutorialCorrected}
+				{"shots", shotsToComplete}
 			});
-			Debug.Log ("Coletando progresso pós-tutorial: " + lastTutorial);
+			Debug.Log ("Coletando progresso pós-tutorial: " + tutorialMessage);
 		}
 		newBank = false;
 		Audio.manager.Stop ("saloonTheme");
@@ -450,9 +449,9 @@ public class Level : MonoBehaviour {
 			}
 		}
 
-		// lastTheme indexes backgroundColor and lightIntensity. The bank maps to 4, the station to
+		// colorTheme indexes backgroundColor and lightIntensity. The bank maps to 4, the station to
 		// 0, and a duel to its duel module index.
-		int lastTheme = newModuleTheme;
+		int colorTheme = newModuleTheme;
 
 		switch (newModuleTheme) {
 		case 0:
@@ -525,23 +524,23 @@ public class Level : MonoBehaviour {
 		case 97:
 			groundMaterial = sandGrounds;
 			newModulePrefab = bankModules [Random.Range (0, bankModules.Length)];
-			lastTheme = 4;
+			colorTheme = 4;
 			isDark = true;
 			break;
 
 		case 98:
-			int randDuelModule = 0;
+			int duelModule = 0;
 			// The duel module follows the previous theme when it is 0 to 3, otherwise index 0, so
 			// duelModules needs at least four entries. This case leaves groundMaterial as it was
 			// on the previous level.
 			if (lastModuleTheme < 4) {
-				randDuelModule = lastModuleTheme;
+				duelModule = lastModuleTheme;
 			}
 			else {
-				randDuelModule = 0;
+				duelModule = 0;
 			}
-			newModulePrefab = duelModules[randDuelModule];
-			lastTheme = randDuelModule;
+			newModulePrefab = duelModules[duelModule];
+			colorTheme = duelModule;
 			if (newModulePrefab == duelModules[2]) {
 				isDark = true;
 			}
@@ -558,7 +557,7 @@ public class Level : MonoBehaviour {
 				StartCoroutine (character.SetLife (character.lifeCount));
 			}
 			newModulePrefab = checkpointModules[checkpointTheme];
-			lastTheme = 0;
+			colorTheme = 0;
 			isDark = false;
 			break;
 		}
@@ -586,18 +585,18 @@ public class Level : MonoBehaviour {
 			Events.Increment(Events.wonDuels, 1);
 		}
 
-		int i = 0;
+		int materialIndex = 0;
 		// Connector children alternate between groundMaterial[0] and [1]. The index moves on even
 		// for children without a Renderer.
 		for (int v = 0; v < levelConnector.childCount; v++) {
 			if (levelConnector.GetChild(v).GetComponent <Renderer>() != null) {
-				if (groundMaterial[i] != null) {
-					levelConnector.GetChild(v).GetComponent <Renderer>().material = groundMaterial[i];
+				if (groundMaterial[materialIndex] != null) {
+					levelConnector.GetChild(v).GetComponent <Renderer>().material = groundMaterial[materialIndex];
 				}
 			}
-			i++;
-			if (i > 1) {
-				i = 0;
+			materialIndex++;
+			if (materialIndex > 1) {
+				materialIndex = 0;
 			}
 		}
 
@@ -605,7 +604,7 @@ public class Level : MonoBehaviour {
 		lastModuleTheme = newModuleTheme;
 
 		if (!tutorial) {
-			ChangeScenarioColor (lastTheme);
+			ChangeScenarioColor (colorTheme);
 		}
 
 		levelTitle = LanguageDictionary.GetTranslation ("Level") + " " + (levelCount + 1);
@@ -853,8 +852,8 @@ public class Level : MonoBehaviour {
 		}
 		if (isTileFree) {
 			// The chance of a drop is 1 in chance, so the default of 2 means half the time.
-			int isThereLoot = Random.Range (0, chance);
-			if (isThereLoot == 0) {
+			int chanceOfLoot = Random.Range (0, chance);
+			if (chanceOfLoot == 0) {
 				Transform loot = objectPool.request (objectPool.loot[lootType], lootTile, Vector3.zero);
 				loot.name = objectPool.loot[lootType].name;
 				loot.position = lootTile;
@@ -869,13 +868,13 @@ public class Level : MonoBehaviour {
 	public bool isTileFree (Vector3 tilePosition, bool isNPC = false) {
 		// The local flag marks the exit area or a last tile. Those tiles are closed to NPCs and
 		// ignored for the player.
-		bool isTileFree = false;
+		bool isExitTile = false;
 		if (tilePosition == exitArea) {
-			isTileFree = true;
+			isExitTile = true;
 		}
 		for (int i = 0; i<lastTile.Count; i++) {
 			if (lastTile [i].position == tilePosition)
-				isTileFree = true;
+				isExitTile = true;
 			
 		}
 		if (!isNPC) {
@@ -888,7 +887,7 @@ public class Level : MonoBehaviour {
 		}
 		else {
 			// NPCs also avoid the player's tile and the module's first tile.
-			if (freeTiles.Contains (tilePosition) && tilePosition != character.currentPlayerTile && tilePosition != firstTilePosition && !isTileFree) {
+			if (freeTiles.Contains (tilePosition) && tilePosition != character.currentPlayerTile && tilePosition != firstTilePosition && !isExitTile) {
 				return true;
 			}
 			else {
