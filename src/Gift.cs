@@ -75,9 +75,9 @@ public class Gift : MonoBehaviour
 			DateTime currentDate = System.DateTime.Now;
 
 			// Getting the last gift time from the PlayerPrefs
-			long temp = Convert.ToInt64(PlayerPrefs.GetString("lts"));
+			long lastGiftBinary = Convert.ToInt64(PlayerPrefs.GetString("lts"));
 			// lts holds DateTime.ToBinary as a decimal string.
-			DateTime oldDate = DateTime.FromBinary(temp);
+			DateTime oldDate = DateTime.FromBinary(lastGiftBinary);
 
 			// Setting the timer
 			if (giftLevel == 1)
@@ -104,8 +104,8 @@ public class Gift : MonoBehaviour
 		currentDate = System.DateTime.Now;
 
 		// Getting the last gift time from the PlayerPrefs
-		long temp = Convert.ToInt64(PlayerPrefs.GetString("lts"));
-		DateTime oldDate = DateTime.FromBinary(temp);
+		long lastGiftBinary = Convert.ToInt64(PlayerPrefs.GetString("lts"));
+		DateTime oldDate = DateTime.FromBinary(lastGiftBinary);
 
 		return currentDate.Subtract(oldDate);
 	}

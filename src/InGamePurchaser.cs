@@ -117,7 +117,7 @@ public class InGamePurchaser : MonoBehaviour
         {
             // Upgrades are tinted dark; upgrade 4 resets to white, unrotated, with horse picture
             // 0.
-            productImage.color = new Color32(66, 66, 66, 255);
+            productImage.color = CharDetails.darkUI;
 			productImage.transform.localScale = new Vector3(1.25f, 1.25f, 1.25f);
 			productImage.transform.eulerAngles = new Vector3(0, 0, 30);
 

@@ -18,7 +18,7 @@ public class SwitchBuildings : MonoBehaviour {
 			int randomBool = 0;
 			// The int overload excludes the maximum, so this gives 0 or 1 and a 50% chance of
 			// swapping.
-			randomBool = (int)UnityEngine.Random.Range (0, 2);
+			randomBool = UnityEngine.Random.Range (0, 2);
 
 			if (randomBool == 0) {
 				buildings [0].position = positions [1];

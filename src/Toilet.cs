@@ -47,13 +47,13 @@ public class Toilet : MonoBehaviour {
 			spawner.shouldMove = false;
 			spawner.shouldRotate = false;
 
-			int isEnemy = 0;
-			isEnemy = Random.Range(0, 2);
+			int isCivilian = 0;
+			isCivilian = Random.Range(0, 2);
 			if (Level.manager.tutorial) {
 				// The tutorial always seats a civilian. The gun stays visible only for an enemy.
-				isEnemy = 1;
+				isCivilian = 1;
 			}
-			if (isEnemy == 0) {
+			if (isCivilian == 0) {
 				spawner.enemy = true;
 			} else {
 				gun.SetActive(false);
