@@ -201,7 +201,7 @@ public class SelectCharacter : MonoBehaviour {
 	public void SelectThis (int characterNumber) {
 		isRandom = false;
 		string lockName = CharDetails.charLockName[characterNumber];
-		int isUnlocked = PlayerPrefs.GetInt (lockName);
+		int isLocked = PlayerPrefs.GetInt (lockName);
 		selectedCharacter = characterNumber;
 		// Hides whichever model was last shown, including the one the random cycle left on.
 		characterModels.GetChild (lastSelectedCharacter).gameObject.SetActive (false);
@@ -214,7 +214,7 @@ public class SelectCharacter : MonoBehaviour {
 
 		// Character 0 is always playable; any other character with a stored lock value of 0 shows
 		// purchase buttons in place of Start.
-		if(characterNumber != 0 && isUnlocked == 0) { 
+		if(characterNumber != 0 && isLocked == 0) { 
 			startButton.SetActive (false);
 			purchaseButtons.SetActive (true);
 			string price = IAPmanager.CharacterPrice (characterNumber);
